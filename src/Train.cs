@@ -121,6 +121,9 @@ public class Train : MonoBehaviour {
 			audio.Play();
 
 			slow = true;
+			foreach(Car car in FindObjectsOfType(typeof(Car))) car.skipBoomGates(this);
+			foreach(Ped ped in FindObjectsOfType(typeof(Ped))) ped.skipBoomGates(this);
+			foreach(PassengerAI passenger in FindObjectsOfType(typeof(PassengerAI))) passenger.startJumping(this);
 		}
 		else if (c.gameObject == waypointStation && slow && inbound) {
 

@@ -12,13 +12,14 @@ public class TryAgain : MonoBehaviour {
 		
 		// Deletes all saved progress and marks no data saved before loading the first scene.
 		PlayerPrefs.DeleteAll();
-		PlayerPrefsX.SetBool("isDataSaved", false);
+		PlayerPrefsX.SetBool("isSaveData", false);
 		Application.LoadLevel(0);
 	}
 
 	void OnMouseDown()
 	{
 		pressed = true;
+		sprite = GetComponent<tk2dSprite>();
 		sprite.SetSprite("TryAgainPress");
 	}
 }

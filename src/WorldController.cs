@@ -118,6 +118,12 @@ public class WorldController : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
+        // Saved data is loaded once, when every object has started.
+        if (isSaveData)
+        {
+            isSaveData = false;
+            Load();
+        }
 
         if (Input.touchCount >= 2)
         {

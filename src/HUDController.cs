@@ -1,0 +1,131 @@
+using UnityEngine;
+
+/// <summary>
+/// Sits on the HUD camera and shows and hides the HUD's panels. Panels are shown and hidden with
+/// SetActive; the shop slides through its ShopController. One submenu is open at a time.
+/// </summary>
+public class HUDController : MonoBehaviour {
+	
+	public ShopController shop;
+	public GameObject[] submenus;
+	public GameObject financePanel;
+	public GameObject dailyReport;
+	public GameObject bankruptScreen;
+	public GameObject mainMenu;
+	public GameObject pauseButton;
+	
+	private GameObject openSubmenu = null;
+	
+	private static HUDController _instance = null;
+	public static HUDController instance {
+		get {
+			return _instance;
+		}
+	}
+	
+	public void Awake() {
+		if (_instance == null) {
+			_instance = this;
+		} else if (Debug.isDebugBuild) {
+			Debug.LogWarning("An instance of HUDController already exists on " + instance.gameObject.name + ", destroying this one.", this);
+			Destroy(this);
+		}
+	}
+	
+	private void OnDestroy() {
+		if (_instance == this) {
+			_instance = null;
+		}
+	}
+	
+	/// <summary>
+	/// Panels start hidden, after their own scripts have woken. The main menu stays up.
+	/// </summary>
+	void Start () {
+		foreach(GameObject menu in submenus) {
+			menu.SetActive(false);
+		}
+		financePanel.SetActive(false);
+		dailyReport.SetActive(false);
+		bankruptScreen.SetActive(false);
+	}
+	
+	public void OpenShop() {
+		// Also closes the research panel.
+		WorldController.instance.OpenShop();
+	}
+	
+	public void CloseShop() {
+		shop.closeShop();
+	}
+	
+	public void OpenSubmenu(GameObject menu) {
+		CloseSubmenu();
+		menu.SetActive(true);
+		openSubmenu = menu;
+	}
+	
+	public void CloseSubmenu() {
+		if(openSubmenu != null) {
+			openSubmenu.SetActive(false);
+			openSubmenu = null;
+		}
+	}
+	
+	public void OpenFinance() {
+		financePanel.SetActive(true);
+	}
+	
+	public void CloseFinance() {
+		financePanel.SetActive(false);
+	}
+	
+	public void OpenDailyReport() {
+		dailyReport.SetActive(true);
+	}
+	
+	/// <summary>
+	/// Closing the report finishes the day: the figures reset and play resumes.
+	/// </summary>
+	public void CloseDailyReport() {
+		dailyReport.SetActive(false);
+		EndOfDayReportController.instance.finishEndOfDayReport();
+	}
+	
+	/// <summary>
+	/// The game stays paused until Try again.
+	/// </summary>
+	public void OpenBankrupt() {
+		bankruptScreen.SetActive(true);
+		PauseButton.instance.Pause();
+	}
+	
+	public void CloseMainMenu() {
+		mainMenu.SetActive(false);
+	}
+	
+	public void HidePause() {
+		pauseButton.SetActive(false);
+	}
+	
+	public void ShowPause() {
+		pauseButton.SetActive(true);
+	}
+	
+	public bool UIIsOpen() {
+		return shop.isOpen || openSubmenu != null || financePanel.activeSelf;
+	}
+	
+	/// <summary>
+	/// Closes everything when anything is open, else opens the shop.
+	/// </summary>
+	public void HitShopButton() {
+		if(UIIsOpen()) {
+			CloseSubmenu();
+			CloseShop();
+			CloseFinance();
+		} else {
+			OpenShop();
+		}
+	}
+}
