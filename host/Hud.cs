@@ -83,12 +83,7 @@ public static partial class Scene {
 			HappinessController happiness, StationLoader loader, GameObject holder, Dictionary<string, GameObject> items) {
 		GameObject gc = world.gameObject;
 		GameObject hud = Make("HUD", null, V(1000, 0, -10), HUD);
-		Camera cam = Add<Camera>(hud);
-		cam.orthographic = true;
-		cam.orthographicSize = 3;
-		cam.depth = 2;
-		cam.cullingMask = 1 << CARDS | 1 << HUD | 1 << SLIDERS;
-		world.HUDCamera = cam;
+		Camera cam = world.HUDCamera = Cam(hud, 3, 2, 1 << CARDS | 1 << HUD | 1 << SLIDERS);
 
 		// The bars: wallet with its cost pop, clock, happiness, pause; shop and finance buttons.
 		world.walletText = Text("Wallet", hud, V(-4.3f, 2.6f, 5));
@@ -106,6 +101,9 @@ public static partial class Scene {
 		tk2dSprite financeButton = Button("FinanceButton", hud, V(-3.9f, -2.5f, 5), "FinanceOptionsButton");
 		Audio(financeButton.gameObject, "Click");
 		FinancialButton financeB = Add<FinancialButton>(financeButton.gameObject);
+		tk2dButton reset = Add<tk2dButton>(financeButton.gameObject); // the shop button turns into the back button
+		reset.targetObject = shopButton.gameObject;
+		reset.messageName = "resetButton";
 
 		// The shop slides in 5 from the left; its category buttons open one submenu each.
 		GameObject shopObj = Make("Shop", hud, V(-8, 0.3f, 6));
@@ -130,14 +128,15 @@ public static partial class Scene {
 		GameObject research = Make("ResearchPanel", hud, V(0, 0, 6));
 		world.research = Add<Research>(research);
 
-		// The object HUD slides in 5 from the right while a facility is selected.
+		// The object HUD slides in 5 from the right while a facility is selected, beside the submenus.
 		world.objectHUD = Make("ObjectHUD", hud, V(8, 0, 4));
-		MessageButton("SellButton", world.objectHUD, V(0.8f, 0.6f), gc, "sellObject");
-		MessageButton("RotateLeft", world.objectHUD, V(0.3f, -0.3f), gc, "rotateLeft");
-		MessageButton("RotateRight", world.objectHUD, V(1.3f, -0.3f), gc, "rotateRight");
+		MessageButton("SellButton", world.objectHUD, V(1.9f, 0.9f), gc, "sellObject");
+		MessageButton("RotateLeft", world.objectHUD, V(1.9f, 0.1f), gc, "rotateLeft");
+		MessageButton("RotateRight", world.objectHUD, V(1.9f, -0.7f), gc, "rotateRight");
 
-		// The finance panel: rows of figures in a window its scroll slider moves, and the two setting sliders.
-		GameObject financePanel = Make("FinancePanel", hud, V(0, 0, 7));
+		// The finance panel, off-screen to the right until HUDController slides it in: rows of figures in a window its
+		// scroll slider moves, and the two setting sliders.
+		GameObject financePanel = Make("FinancePanel", hud, V(12, 0, 7));
 		Sprite(financePanel);
 		GameObject window = Make("Window", financePanel, V(-2.5f, 0));
 		string[] rows = { "ETickets", "PaperTickets", "TicketFines", "StuffSold", "VendingIncome", "InTotal", "Accidents", "Trains", "StuffBought", "ExTotal" };
@@ -223,11 +222,12 @@ public static partial class Scene {
 		foreach (FieldInfo f in typeof(TutorialController).GetFields(BindingFlags.Public | BindingFlags.Instance))
 			if (f.FieldType == typeof(string)) f.SetValue(lesson, f.Name);
 
-		// The HUDController, added last so the panels' own scripts start before it hides them.
+		// The HUDController, once the panels it shows and hides are built.
 		HUDController hudController = Add<HUDController>(hud);
 		hudController.shop = shop;
 		hudController.submenus = new GameObject[] { infoMenu, moneyMenu };
 		hudController.financePanel = financePanel;
+		hudController.financeOffset = V(-12, 0, 0);
 		hudController.dailyReport = daily;
 		hudController.bankruptScreen = bankrupt;
 		hudController.mainMenu = menu;

@@ -25,7 +25,7 @@ public static class Program {
 
 	/// <summary>Runs one command; the fingers set by down and move stay held until up.</summary>
 	public static void Run(string[] cmd) {
-		if (cmd.Length == 0) return;
+		if (cmd.Length == 0 || cmd[0].StartsWith("#")) return;
 		Vector2 at;
 		switch (cmd[0]) {
 			case "wait":
@@ -66,13 +66,6 @@ public static class Program {
 				break;
 			case "show":
 				foreach (Drawn d2 in Engine.Picture()) Console.WriteLine(Describe(d2));
-				break;
-			case "ais":
-				foreach (PassengerAI ai in UnityEngine.Object.FindObjectsOfType(typeof(PassengerAI))) Console.WriteLine(ai.name + " " + ai._destinationType + " plat " + ai.platformId + " paid " + ai._paid + " wait " + ai._wait + " pos " + ai.transform.position + " goal " + ai._goal + " dest " + ai._intermediateDestination + " dis " + ai.isDisabled + " jump " + ai.jumper);
-				break;
-			case "dbg":
-				Camera mc = Camera.main; Console.WriteLine(mc + " " + mc.transform.position + " fwd " + mc.transform.forward);
-				foreach (GameObject g in Engine.AllObjects()) if (g.name == cmd[1]) Console.WriteLine(Engine.PathOf(g) + " " + g.transform.position + " act " + g.activeInHierarchy + " r " + g.renderer + " scr " + Camera.main.WorldToScreenPoint(g.transform.position));
 				break;
 			default:
 				Console.WriteLine("unknown command: " + string.Join(" ", cmd));

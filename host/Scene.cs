@@ -1,7 +1,6 @@
 // The host standing in for Unity's scene loading (Unity can't run here): level 0, the station, built in
 // code as the editor would have saved it. Sprites are their names; no art. The HUD is in Hud.cs.
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 
 public static partial class Scene {
@@ -24,6 +23,15 @@ public static partial class Scene {
 	}
 
 	static T Add<T>(GameObject go) where T : Component { return go.AddComponent<T>(); }
+
+	static Camera Cam(GameObject go, float size, float depth, int mask) {
+		Camera cam = Add<Camera>(go);
+		cam.orthographic = true;
+		cam.orthographicSize = size;
+		cam.depth = depth;
+		cam.cullingMask = mask;
+		return cam;
+	}
 
 	static tk2dSprite Sprite(GameObject go, string sprite = null) {
 		tk2dSprite s = Add<tk2dSprite>(go);
@@ -69,7 +77,7 @@ public static partial class Scene {
 	static tk2dSpriteAnimation Anims(params string[] clips) {
 		tk2dSpriteAnimation lib = new tk2dSpriteAnimation();
 		lib.clips = new tk2dSpriteAnimationClip[clips.Length];
-		for (int i = 0; i < clips.Length; i++) lib.clips[i] = new tk2dSpriteAnimationClip { name = clips[i], fps = 10 };
+		for (int i = 0; i < clips.Length; i++) lib.clips[i] = new tk2dSpriteAnimationClip { name = clips[i], fps = 10, frames = new string[] { clips[i] } };
 		return lib;
 	}
 
@@ -130,16 +138,8 @@ public static partial class Scene {
 		rig.transform.rotation = Quaternion.Euler(30, 45, 0);
 		rig.transform.position = V(10, 0, 0) - rig.transform.forward * 100;
 		GameObject mainCam = Make("MainCamera", rig, Vector3.zero, 0, "MainCamera");
-		Camera main = Add<Camera>(mainCam);
-		main.orthographic = true;
-		main.orthographicSize = 14;
-		main.depth = 1;
-		main.cullingMask = ~(1 << FLOOR | 1 << CARDS | 1 << HUD | 1 << SLIDERS | 1 << SQUARES | 1 << 12 | 1 << SOUND | 1 << GROUND);
-		Camera ground = Add<Camera>(Make("GroundCamera", mainCam, Vector3.zero));
-		ground.orthographic = true;
-		ground.orthographicSize = 14;
-		ground.depth = 0;
-		ground.cullingMask = 1 << FLOOR | 1 << SQUARES;
+		Cam(mainCam, 14, 1, ~(1 << FLOOR | 1 << CARDS | 1 << HUD | 1 << SLIDERS | 1 << SQUARES | 1 << 12 | 1 << SOUND | 1 << GROUND));
+		Camera ground = Cam(Make("GroundCamera", mainCam, Vector3.zero), 14, 0, 1 << FLOOR | 1 << SQUARES);
 
 		// The game controller and its controllers.
 		GameObject gc = Make("GameController", null, Vector3.zero, 0, "GameController");
@@ -157,7 +157,7 @@ public static partial class Scene {
 		HappinessController happiness = Add<HappinessController>(gc);
 
 		world.groundCam = ground;
-		world.startingMoney = 1000;
+		world.startingMoney = 2000;
 		world.trainCost = 20;
 		world.priceTable = new PriceWrapper[5];
 		for (int i = 0; i < 5; i++) world.priceTable[i] = new PriceWrapper { prices = new float[] { 2 + i, 2.5f + i, 3 + i } };
@@ -169,6 +169,7 @@ public static partial class Scene {
 		world.femaleNeutral = Clips("FemaleNeutral");
 		world.positiveSound = Clip("Positive");
 		world.positiveSoundObj = Make("PositiveSound", null, Vector3.zero);
+		Sprite(world.positiveSoundObj); // drawn, so show tells where the positive sound last came from
 		world.positiveSource = Audio(world.positiveSoundObj, "Positive");
 		world.rainSource = Audio(Make("Rain", null, Vector3.zero), "Rain");
 		world.listener = Make("Listener", null, Vector3.zero);
@@ -247,7 +248,7 @@ public static partial class Scene {
 	/// <summary>The passenger: PassengerAI with its rigidbody, capsule, body collider on layer 12, sprite and pops.</summary>
 	static GameObject Passenger(GameObject holder) {
 		GameObject p = Make("Passenger", holder, V(0, 1, 0), 8);
-		Body(p);
+		Body(p).drag = 10;
 		CapsuleCollider capsule = Add<CapsuleCollider>(p);
 		capsule.radius = 0.5f;
 		capsule.height = 2;

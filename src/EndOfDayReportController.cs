@@ -168,6 +168,8 @@ public class EndOfDayReportController : MonoBehaviour
 		// adds 0, that gives 3 - 2 = 1 star.
 		int starsMath = 3 + Mathf.CeilToInt(ResearchController.instance.GetSafetyTech()/2)
 				- Mathf.CeilToInt(_safetyIncidents / 2);
+        // At most as many stars as the report shows.
+        starsMath = Mathf.Min(starsMath, stars.Length);
         // The result never goes below zero.
         if(starsMath > 0)
 		    return starsMath;

@@ -2,19 +2,23 @@ using UnityEngine;
 
 /// <summary>
 /// Sits on the HUD camera and shows and hides the HUD's panels. Panels are shown and hidden with
-/// SetActive; the shop slides through its ShopController. One submenu is open at a time.
+/// SetActive; the shop slides through its ShopController and the finance panel slides by
+/// financeOffset, so that its sliders stay active to receive loaded values. One submenu is open at
+/// a time.
 /// </summary>
 public class HUDController : MonoBehaviour {
 	
 	public ShopController shop;
 	public GameObject[] submenus;
 	public GameObject financePanel;
+	public Vector3 financeOffset; // how far the finance panel slides into view
 	public GameObject dailyReport;
 	public GameObject bankruptScreen;
 	public GameObject mainMenu;
 	public GameObject pauseButton;
 	
 	private GameObject openSubmenu = null;
+	private bool financeOpen = false;
 	
 	private static HUDController _instance = null;
 	public static HUDController instance {
@@ -45,7 +49,6 @@ public class HUDController : MonoBehaviour {
 		foreach(GameObject menu in submenus) {
 			menu.SetActive(false);
 		}
-		financePanel.SetActive(false);
 		dailyReport.SetActive(false);
 		bankruptScreen.SetActive(false);
 	}
@@ -73,11 +76,17 @@ public class HUDController : MonoBehaviour {
 	}
 	
 	public void OpenFinance() {
-		financePanel.SetActive(true);
+		if(!financeOpen) {
+			financePanel.transform.position += financeOffset;
+			financeOpen = true;
+		}
 	}
 	
 	public void CloseFinance() {
-		financePanel.SetActive(false);
+		if(financeOpen) {
+			financePanel.transform.position -= financeOffset;
+			financeOpen = false;
+		}
 	}
 	
 	public void OpenDailyReport() {
@@ -113,7 +122,7 @@ public class HUDController : MonoBehaviour {
 	}
 	
 	public bool UIIsOpen() {
-		return shop.isOpen || openSubmenu != null || financePanel.activeSelf;
+		return shop.isOpen || openSubmenu != null || financeOpen;
 	}
 	
 	/// <summary>

@@ -59,6 +59,7 @@ public class TechButton : MonoBehaviour {
 					button.SetSprite(spriteName);
 					pressed = false;
 					ResearchController.instance.Research(tech);
+					Deactivate();
 					WorldController.instance.takeMoney(price);
 					// The price is passed as a negative amount here, while takeMoney takes it as
 					// positive.
