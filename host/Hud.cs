@@ -24,9 +24,15 @@ public static partial class Scene {
 		Add<UIAudio>(go);
 	}
 
-	static ShopContent Card(string name, GameObject menu, Vector3 pos, int cost, GameObject item, HUDController hud, bool researched = true) {
+	/// <summary>A shop card's button, on the layer ShopContent's release raycast looks at.</summary>
+	static tk2dSprite CardButton(string name, GameObject menu, Vector3 pos) {
 		tk2dSprite s = Button(name, menu, pos, null, 0.9f);
 		s.gameObject.layer = CARDS;
+		return s;
+	}
+
+	static ShopContent Card(string name, GameObject menu, Vector3 pos, int cost, GameObject item, HUDController hud, bool researched = true) {
+		tk2dSprite s = CardButton(name, menu, pos);
 		ShopContent card = Add<ShopContent>(s.gameObject);
 		card.button = s;
 		card.spriteName = name;
@@ -40,8 +46,7 @@ public static partial class Scene {
 	}
 
 	static void Tech(string name, GameObject menu, Vector3 pos, float price, ResearchController.Tech tech) {
-		tk2dSprite s = Button(name, menu, pos, null, 0.9f);
-		s.gameObject.layer = CARDS;
+		tk2dSprite s = CardButton(name, menu, pos);
 		TechButton button = Add<TechButton>(s.gameObject);
 		button.button = s;
 		button.spriteName = name;
@@ -51,8 +56,7 @@ public static partial class Scene {
 	}
 
 	static void ResearchCard(string name, GameObject menu, Vector3 pos, float price, ShopContent subject) {
-		tk2dSprite s = Button(name, menu, pos, null, 0.9f);
-		s.gameObject.layer = CARDS;
+		tk2dSprite s = CardButton(name, menu, pos);
 		ResearchButton button = Add<ResearchButton>(s.gameObject);
 		button.button = s;
 		button.spriteName = name;
@@ -107,9 +111,8 @@ public static partial class Scene {
 
 		// The shop slides in 5 from the left; its category buttons open one submenu each.
 		GameObject shopObj = Make("Shop", hud, V(-8, 0.3f, 6));
-		Sprite("ShopFrame", shopObj, Vector3.zero);
 		ShopController shop = Add<ShopController>(shopObj);
-		shop.frame = shopObj.transform.GetChild(0).gameObject;
+		shop.frame = Sprite("ShopFrame", shopObj, Vector3.zero).gameObject;
 		world.shop = shop;
 		GameObject infoMenu = Make("InfoMenu", hud, V(0, 0, 6));
 		GameObject moneyMenu = Make("MoneyMenu", hud, V(0, 0, 6));
@@ -185,8 +188,7 @@ public static partial class Scene {
 		GameObject title = Make("Title", menu, V(0, 1.2f));
 		Sprite(title);
 		title.transform.localScale = V(0.25f, 1, 1);
-		Sprite("Sheen", title, V(-10, 0), "TitleSheen");
-		Add<TitleSheen>(title.transform.GetChild(0).gameObject).speed = 4;
+		Add<TitleSheen>(Sprite("Sheen", title, V(-10, 0), "TitleSheen").gameObject).speed = 4;
 		tk2dSprite play = Button("Play", menu, V(0, -0.3f), "StartButton");
 		Add<PlayButton>(play.gameObject).sprite = play;
 		tk2dSprite tick = Button("SkipTutorials", menu, V(0, -1.2f), "Ticked");
