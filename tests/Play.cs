@@ -1,5 +1,6 @@
 // Test helper: starts the host's scene afresh, as the host's Main does, and drives it with the host's commands.
 using System;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -9,6 +10,7 @@ using Xunit;
 public static class Play {
 	/// <summary>A fresh start on a new, empty save (or on the save file given), then the first frame.</summary>
 	public static void Start(int seed = 1, string prefs = null) {
+		CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		Engine.SetFingers();
 		Engine.UsePrefs(prefs ?? Path.Combine(Path.GetTempPath(), "station-test-" + Guid.NewGuid() + ".prefs"));
 		Engine.Seed(seed);
