@@ -70,7 +70,6 @@ namespace UnityEngine {
 		}
 		public static string GetString(string key, string defaultValue = "") { return Get(key, 's') ?? defaultValue; }
 		public static bool HasKey(string key) { return Data.ContainsKey(key); }
-		public static void DeleteKey(string key) { if (Data.Remove(key)) dirty = true; }
 		public static void DeleteAll() { Data.Clear(); dirty = true; }
 		public static void Save() { dirty = true; Flush(); }
 

@@ -63,7 +63,6 @@ namespace UnityEngine {
 		}
 
 		public static Vector3 mousePosition { get { return _mouse; } }
-		public static bool GetMouseButton(int button) { return button == 0 && last.Length > 0; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && _down; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && _up; }
 
@@ -72,9 +71,7 @@ namespace UnityEngine {
 		public static Touch GetTouch(int index) { return index >= 0 && index < _touches.Length ? _touches[index] : new Touch(); }
 		public static Touch[] touches { get { return (Touch[])_touches.Clone(); } }
 
-		public static bool GetKey(KeyCode key) { return keys.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return keys.Contains(key) && !lastKeys.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return !keys.Contains(key) && lastKeys.Contains(key); }
 		// Any key or mouse button held.
 		public static bool anyKey { get { return keys.Count > 0 || last.Length > 0; } }
 	}
