@@ -178,6 +178,8 @@ public static partial class Scene {
 		backB.button = back;
 		GameObject bankrupt = Make("BankruptScreen", hud, V(0, 0, 2));
 		Sprite(bankrupt, "Bankrupt");
+		Box(bankrupt, V(10.7f, 6, 0.1f), V(0, 0, 0.5f)); // catches the taps meant for the HUD beneath, behind Try again
+		Add<HudPress>(bankrupt);
 		Add<TryAgain>(Button("TryAgain", bankrupt, V(0, -1)).gameObject);
 		GameObject screen = Make("ScreenEffect", hud, V(0, 0, 9.5f));
 		time.screenEffects = Add<ScreenEffectController>(screen);
@@ -246,7 +248,7 @@ public static partial class Scene {
 		loader.shelterButton = Card("ShelterButton", infoMenu, V(0.8f, 0.6f), 80, items["Shelter"], hudController, false);
 		ResearchCard("ResearchShelter", infoMenu, V(1.8f, 0.6f), 100, loader.shelterButton);
 		loader.ticketBoothButton = lesson.boothButton = Card("TicketBoothButton", moneyMenu, V(0.8f, 1.6f), 150, items["TicketBooth"], hudController);
-		loader.touchOnMachineButton = Card("TouchOnMachineButton", moneyMenu, V(1.8f, 1.6f), 200, items["TouchOnMachine"], hudController);
+		loader.touchOnMachineButton = Card("TouchOnMachineButton", moneyMenu, V(1.8f, 1.6f), 200, items["TouchOnMachine"], hudController, false);
 		loader.topUpButton = Card("TopUpButton", moneyMenu, V(2.8f, 1.6f), 150, items["TopUpMachine"], hudController, false);
 		ResearchCard("ResearchTopUp", moneyMenu, V(3.8f, 1.6f), 100, loader.topUpButton);
 		Tech("ETicket", moneyMenu, V(0.8f, 0.6f), 300, ResearchController.Tech.ETICKET);

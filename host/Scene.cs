@@ -157,6 +157,11 @@ public static partial class Scene {
 		HappinessController happiness = Add<HappinessController>(gc);
 
 		world.groundCam = ground;
+		// The pan limits at both ends of the zoom hold every place that the drag's own ±25/±15 limits reach.
+		Vector3 across = rig.transform.rotation * V(25, 0, 0), upward = rig.transform.rotation * V(0, 15, 0);
+		Vector3 reach = V(System.Math.Abs(across.x) + System.Math.Abs(upward.x), System.Math.Abs(across.y) + System.Math.Abs(upward.y), System.Math.Abs(across.z) + System.Math.Abs(upward.z));
+		world.MIN_LOWER_ZOOM_LIMITS = world.MAX_LOWER_ZOOM_LIMITS = rig.transform.position - reach;
+		world.MIN_UPPER_ZOOM_LIMITS = world.MAX_UPPER_ZOOM_LIMITS = rig.transform.position + reach;
 		world.startingMoney = 2000;
 		world.trainCost = 20;
 		world.priceTable = new PriceWrapper[5];
@@ -341,7 +346,7 @@ public static partial class Scene {
 		Ped ped = Add<Ped>(pedObj);
 		ped.sprite = Sprite(pedSprite, "Pedestrian");
 		ped.spriteAnimator = Animator(pedSprite, null);
-		ped.prox = Make("Prox", pedObj, Vector3.zero, 0, "Proximity");
+		ped.prox = Make("Prox", pedObj, V(0, 4, 0), 0, "Proximity"); // raised: Ped lowers it to its feet while it waits
 		Box(ped.prox, V(0.5f, 1, 0.5f));
 		Body(ped.prox, true);
 		ped.pop = MakePop("WarningPop", pedObj, V(0, 1.5f, 0), false);

@@ -19,6 +19,7 @@ public class HUDController : MonoBehaviour {
 	
 	private GameObject openSubmenu = null;
 	private bool financeOpen = false;
+	private bool reportClosing = false;
 	
 	private static HUDController _instance = null;
 	public static HUDController instance {
@@ -94,19 +95,28 @@ public class HUDController : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Closing the report finishes the day: the figures reset and play resumes.
+	/// Closing the report finishes the day: the figures reset and play resumes. The report is hidden
+	/// when the press is released, so that its back button sees the release.
 	/// </summary>
 	public void CloseDailyReport() {
-		dailyReport.SetActive(false);
+		reportClosing = true;
 		EndOfDayReportController.instance.finishEndOfDayReport();
 	}
 	
+	void LateUpdate() {
+		if(reportClosing && Input.GetMouseButtonUp(0)) {
+			reportClosing = false;
+			dailyReport.SetActive(false);
+		}
+	}
+	
 	/// <summary>
-	/// The game stays paused until Try again.
+	/// The game stays paused until Try again, with the pause button hidden.
 	/// </summary>
 	public void OpenBankrupt() {
 		bankruptScreen.SetActive(true);
 		PauseButton.instance.Pause();
+		HidePause();
 	}
 	
 	public void CloseMainMenu() {
@@ -126,9 +136,14 @@ public class HUDController : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Closes everything when anything is open, else opens the shop.
+	/// Closes everything when anything is open, else opens the shop. At the intro's shop steps the
+	/// shop stays open: the press that moved the intro on has just opened it.
 	/// </summary>
 	public void HitShopButton() {
+		TutorialController tutorial = TutorialController.instance;
+		if(tutorial.introActive && (tutorial.tuteState == 4 || tutorial.tuteState == 9)) {
+			return;
+		}
 		if(UIIsOpen()) {
 			CloseSubmenu();
 			CloseShop();

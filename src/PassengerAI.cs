@@ -487,6 +487,7 @@ public class PassengerAI : AgentAI, IQueuer, TimeController.Listener, TrainArriv
 		evadesFare = UnityEngine.Random.value < evasionProbability;
 		jumper = UnityEngine.Random.value < (ResearchController.instance.isYellowLineResearched ? YELLOW_LINE_JUMPER_PROBABILITY : BASE_JUMPER_PROBABILITY);
 		// Jumpers and fare evaders are never also disabled.
+		isDisabled = false;
 		if(!jumper && !evadesFare) {
 			isDisabled = UnityEngine.Random.value < DISABLED_PROBABILITY;
 			if(isDisabled) {

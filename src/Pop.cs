@@ -82,8 +82,8 @@ public class Pop : MonoBehaviour {
 				float fine = WorldController.instance.GetFine();
 				WorldController.instance.addMoney(fine);
                 FinanceController.instance.UpdateFine(fine);
-				_transform.GetChild(0).gameObject.SetActive(true);
-				_transform.GetChild(0).GetComponent<FineText>().startPop();
+				_transform.FindChild("FineText").gameObject.SetActive(true);
+				_transform.FindChild("FineText").GetComponent<FineText>().startPop();
 			} else {
 				EndOfDayReportController.instance.addFareEvader();
 			}

@@ -93,10 +93,14 @@ public class ResearchController : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Only the booms change anything at once; the other techs are read where they matter.
+	/// The e-ticket unlocks the touch-on machine's card and the booms change at once; the other techs
+	/// are read where they matter.
 	/// </summary>
 	private void apply(Tech tech) {
 		switch (tech) {
+			case Tech.ETICKET:
+				StationLoader.instance.touchOnMachineButton.Research();
+				break;
 			case Tech.BOOM_GATES:
 				RoadController.instance.researchBooms();
 				break;

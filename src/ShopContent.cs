@@ -50,6 +50,8 @@ public class ShopContent : MonoBehaviour {
 					}else{
 						Untouch();
 					}
+				}else{
+					Untouch();
 				}
 				
 			}else{

@@ -295,6 +295,7 @@ public class TutorialController : MonoBehaviour {
 				FinalIntro();
 			} else if (tuteState == 13) {
 				print(tuteState);
+				introActive = false;
 				DisableTutorial();
 			}
 			break;
@@ -785,7 +786,7 @@ public class TutorialController : MonoBehaviour {
 	public void Save()
 	{
 		// Keys must match Load exactly, including the spelling "HapinessFailDone", or stored
-		// progress reads back under a different key. pedDone is not among the saved flags.
+		// progress reads back under a different key.
 		PlayerPrefsX.SetBool ("DisabledDone", disabledDone);
 		PlayerPrefsX.SetBool ("JumperDone", jumperDone);
 		PlayerPrefsX.SetBool ("TrafficDone", trafficDone);
@@ -797,6 +798,7 @@ public class TutorialController : MonoBehaviour {
 		PlayerPrefsX.SetBool ("HapinessFailDone", happinessFailDone);
 		PlayerPrefsX.SetBool ("QueueFailDone", queuesFailDone);
 		PlayerPrefsX.SetBool ("PopulationFailDone", populationFailDone);
+		PlayerPrefsX.SetBool ("PedDone", pedDone);
 	}
 
 	public void Load()
@@ -812,6 +814,7 @@ public class TutorialController : MonoBehaviour {
 		happinessFailDone = PlayerPrefsX.GetBool ("HapinessFailDone");
 		queuesFailDone = PlayerPrefsX.GetBool ("QueueFailDone");
 		populationFailDone = PlayerPrefsX.GetBool ("PopulationFailDone");
+		pedDone = PlayerPrefsX.GetBool ("PedDone");
 	}
 
 	// The following two functions are used by the intro tutorial. They flip the dude, and text sprites so that they

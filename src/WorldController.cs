@@ -118,11 +118,15 @@ public class WorldController : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Saved data is loaded once, when every object has started.
-        if (isSaveData)
+        // Saved data is loaded once, when play first goes on, unless Play has cleared it.
+        if (isSaveData && !PAUSED)
         {
             isSaveData = false;
-            Load();
+            if (PlayerPrefsX.GetBool("isSaveData"))
+            {
+                Load();
+                HUDController.instance.CloseMainMenu();
+            }
         }
 
         if (Input.touchCount >= 2)
@@ -150,6 +154,7 @@ public class WorldController : MonoBehaviour
                 // ground camera copies the size so both layers stay aligned.
                 Camera.main.orthographicSize = Mathf.Clamp(Camera.main.orthographicSize + (1f) * speed, ZOOM_MIN, ZOOM_MAX);
                 groundCam.orthographicSize = Camera.main.orthographicSize;
+                UpdateZoom();
 
             }
             else if ((touchDelta - varianceInDistances) > 1f && speedTouch0 > minPinchSpeed && speedTouch1 > minPinchSpeed)
@@ -157,6 +162,7 @@ public class WorldController : MonoBehaviour
                 print(Camera.main.orthographicSize - 1f * speed);
                 Camera.main.orthographicSize = Mathf.Clamp(Camera.main.orthographicSize - (1f) * speed, ZOOM_MIN, ZOOM_MAX);
                 groundCam.orthographicSize = Camera.main.orthographicSize;
+                UpdateZoom();
 
             }
 

@@ -274,6 +274,13 @@ public class JobTests {
 		string sold = Play.Do("tap ShopButton\nshow");
 		Assert.Equal(Money(StartingMoney()), Shows(sold, "HUD/Wallet"));
 		Assert.Null(Line(sold, "Timetable"));
+		string released = Play.Do("tap UserExperience\ndown TimetableButton\nmove 640 100\nup\ndown ChairButton\nmove TimetableButton\nup\nshow");
+		Assert.Equal(Money(StartingMoney()), Shows(released, "HUD/Wallet"));
+		Assert.Equal("TimetableButton", Shows(released, "HUD/InfoMenu/TimetableButton"));
+		string chair = Play.Do("tap ChairButton\nshow");
+		Assert.Equal(At(chair, "Plate"), At(chair, "Chair"));
+		Assert.Null(Line(chair, "Timetable"));
+		Play.Do("tap ShopButton");
 		WorldController.instance.takeMoney(Wallet() - Cost("ToiletButton") + 1);
 		string refused = Play.Do("tap ShopButton\ntap ShopButton\ntap UserExperience\ntap ToiletButton\nshow");
 		Assert.Equal(Money(Cost("ToiletButton") - 1), Shows(refused, "HUD/Wallet"));
@@ -454,7 +461,8 @@ public class JobTests {
 		string menu = Play.Do("tap ShopButton\ntap SystemOverhaul\nshow");
 		const string grey = "colour 0.5 0.5 0.5 1";
 		Assert.Equal(grey, Line(menu, "HUD/MoneyMenu/TopUpButton")[3]);
-		string researched = Play.Do("tap PedBooms\nshow");
+		Assert.Equal(grey, Line(menu, "HUD/MoneyMenu/TouchOnMachineButton")[3]);
+		string researched = Play.Do("tap TouchOnMachineButton\ntap PedBooms\nshow");
 		Assert.Equal(StartingMoney() - Cost("PedBooms"), Wallet());
 		Assert.True(ResearchController.instance.isResearched(ResearchController.Tech.PED_BOOMS));
 		Assert.NotNull(Line(researched, "Crossing/Fence1"));
@@ -467,6 +475,10 @@ public class JobTests {
 		Play.Do("tap BoomGates");
 		Assert.Equal(Cost("BoomGates") - 1, Wallet());
 		Assert.False(RoadController.instance.isBoomResearched);
+		WorldController.instance.addMoney(Cost("ETicket") + Cost("TouchOnMachineButton"));
+		Assert.Equal(3, Line(Play.Do("tap ETicket\ntap ShopButton\ntap SystemOverhaul\nshow"), "HUD/MoneyMenu/TouchOnMachineButton").Length);
+		string eticket = Play.Do("tap TouchOnMachineButton\nshow");
+		Assert.Equal(At(eticket, "Plate"), At(eticket, "TouchOnMachine"));
 	}
 
 	[Fact]
@@ -530,7 +542,10 @@ public class JobTests {
 		string wallet = Shows(Show(), "HUD/Wallet"), happiness = Shows(Show(), "HUD/Happiness"), bought = FinanceController.instance.stuffBought.text;
 		string saved = Play.Do("tap FinanceButton\nshow");
 		Play.Start(2, prefs);
-		string loaded = Play.Do("wait 1\ntap FinanceButton\nshow");
+		Assert.Equal(Money(StartingMoney()), Shows(Play.Do("wait 1\nshow"), "HUD/Wallet"));
+		string loaded = Play.Do("tap PauseButton\nwait 1\ntap FinanceButton\nshow");
+		Assert.Null(Line(loaded, "HUD/MainMenu/Play"));
+		Assert.StartsWith("07:", Shows(loaded, "HUD/Clock"));
 		Assert.Equal(wallet, Shows(loaded, "HUD/Wallet"));
 		Assert.Equal(happiness, Shows(loaded, "HUD/Happiness"));
 		Assert.Equal(bought, FinanceController.instance.stuffBought.text);
@@ -539,35 +554,41 @@ public class JobTests {
 		Assert.Equal(80, Scheduler.instance.trainInterval);
 		foreach (string path in new[] { "Timetable", "TicketBooth", "TicketBooth/Front", "HUD/FinancePanel/PriceSlider/Handle", "HUD/FinancePanel/FrequencySlider/Handle" })
 			Assert.Equal(At(saved, path), At(loaded, path));
-		string playing = Play.Do("tap ShopButton\ntap Play\nwait 1\nshow");
-		Assert.StartsWith("07:", Shows(playing, "HUD/Clock"));
-		Assert.Equal("", Said(playing));
+		Play.Start(3, prefs);
+		string afresh = Play.Do("wait 10\ntap Play\nwait 3\nshow");
+		Assert.Equal(Money(StartingMoney()), Shows(afresh, "HUD/Wallet"));
+		Assert.Null(Line(afresh, "Timetable"));
+		Assert.Equal("intro1", Said(afresh));
+		Assert.StartsWith("06:0", Shows(afresh, "HUD/Clock"));
+		Assert.False(ResearchController.instance.isYellowLineResearched);
 	}
 
 	[Fact]
 	public void Job18_Bankruptcy() {
 		Begin();
-		WorldController.instance.takeMoney(Wallet() - Cost("ETicket") - Cost("PedBooms"));
-		Play.Do("tap ShopButton\ntap SystemOverhaul\ntap ETicket");
-		Assert.Equal(Cost("PedBooms"), Wallet());
+		Vector2 pause = At(Show(), "HUD/PauseButton");
+		WorldController.instance.takeMoney(Wallet() - Cost("TimetableButton"));
 		Assert.Null(Line(Show(), "HUD/BankruptScreen"));
-		string bankrupt = Play.Do("tap ShopButton\ntap SystemOverhaul\ntap PedBooms\nshow");
+		string bankrupt = Play.Do("tap ShopButton\ntap UserExperience\ntap TimetableButton\nshow");
 		Assert.Equal("Bankrupt", Shows(bankrupt, "HUD/BankruptScreen"));
-		Assert.Equal("Resume", Shows(bankrupt, "HUD/PauseButton"));
-		Assert.Equal(Shows(bankrupt, "HUD/Clock"), Shows(Play.Do("wait 2\nshow"), "HUD/Clock"));
+		Assert.Null(Line(bankrupt, "HUD/PauseButton"));
+		string tapped = Play.Do("tap ShopButton\ntap " + pause.x + " " + pause.y + "\nwait 2\nshow");
+		Assert.Equal("0.00", Shows(tapped, "HUD/Wallet"));
+		Assert.Equal(Shows(bankrupt, "HUD/Clock"), Shows(tapped, "HUD/Clock"));
 		PlayerPrefs.SetFloat("money", 5);
 		string again = Play.Do("tap TryAgain\nwait 1\nshow");
 		Assert.False(PlayerPrefs.HasKey("money"));
 		Assert.Null(Line(again, "HUD/BankruptScreen"));
+		Assert.Null(Line(again, "Timetable"));
 		Assert.Equal("StartButton", Shows(again, "HUD/MainMenu/Play"));
 		Assert.Equal(Money(StartingMoney()), Shows(again, "HUD/Wallet"));
-		Assert.False(ResearchController.instance.isResearched(ResearchController.Tech.ETICKET));
 	}
 
 	[Fact]
 	public void Job19_FareEvaders() {
 		Begin();
 		BuyAndPlace("UserExperience", "TimetableButton", 258, 215);
+		Play.Do("tap ShopButton\ntap SystemOverhaul\ntap ETicket");
 		BuyAndPlace("SystemOverhaul", "TouchOnMachineButton", 349, 169);
 		Play.Do("tap ShopButton\ntap SystemOverhaul\ntap Ticketers");
 		var before = Before(() => (wallet: Wallet(), net: Net()), () => FinanceController.instance.GetFineIncome() > 0, 900);

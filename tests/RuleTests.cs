@@ -383,6 +383,8 @@ public class SaveRules : Rules {
 		Spawner.instance.notifyTimeStateChange(TimeController.State.BETWEEN_DAYS);
 		TutorialController.instance.happinessFailDone = true;
 		TutorialController.instance.carFailDone = true;
+		TutorialController.instance.pedDone = true;
+		ResearchController.instance.Research(ResearchController.Tech.ETICKET);
 		ResearchController.instance.Research(ResearchController.Tech.BOOM_GATES);
 		ResearchController.instance.Research(ResearchController.Tech.TICKETERS);
 		GameObject timetable = Place(Shop.timetableButton, -8.5f, -3.5f);
@@ -399,10 +401,11 @@ public class SaveRules : Rules {
 		bool sport = PlayerPrefs.GetInt("TimeCtrl.sport") == 1;
 
 		Play.Start(2, prefs);
-		Play.Do("wait 0.1");
+		Play.Do("tap PauseButton\nwait 0.1");
 		Assert.Equal(WorldController.instance.startingMoney + 0.5f, WorldController.instance.GetWallet());
 		Assert.Equal(sport ? 4.5f : 9f, Spawner.instance._spawnRate);
-		Assert.True(TutorialController.instance.happinessFailDone && TutorialController.instance.carFailDone);
+		Assert.True(TutorialController.instance.happinessFailDone && TutorialController.instance.carFailDone && TutorialController.instance.pedDone);
+		Assert.True(StationLoader.instance.touchOnMachineButton.researched);
 		Assert.False(TutorialController.instance.jumperDone);
 		Assert.True(ResearchController.instance.isResearched(ResearchController.Tech.BOOM_GATES));
 		Assert.True(ResearchController.instance.isTicketersResearched);
