@@ -7,9 +7,9 @@ using UnityEngine;
 using Xunit;
 
 public class JobTests {
-	/// <summary>A fresh start; after the splash, Play is tapped (with the skip-tutorials tickbox ticked first when asked).</summary>
-	static void Begin(bool skip = true, string prefs = null) {
-		Play.Start(1, prefs);
+	/// <summary>A fresh start (on the save file and seed given); after the splash, Play is tapped (with the skip-tutorials tickbox ticked first when asked).</summary>
+	static void Begin(bool skip = true, string prefs = null, int seed = 1) {
+		Play.Start(seed, prefs);
 		Play.Do("wait 10\n" + (skip ? "tap SkipTutorials\n" : "") + "tap Play");
 	}
 
@@ -110,21 +110,9 @@ public class JobTests {
 
 	static Pop Warning(Component road) { return road is Car ? ((Car)road).pop : ((Ped)road).pop; }
 
-	/// <summary>The cars and pedestrians showing the warning of one that decided to run the lowered boom (it stays on while it runs).</summary>
-	static Component[] Runners() { return Cars().Cast<Component>().Concat(Peds()).Where(r => Warning(r).gameObject.activeSelf).ToArray(); }
-
 	static string ScreenOf(Component c) {
 		Vector3 at = Camera.main.WorldToScreenPoint(c.transform.position);
 		return Math.Round(at.x) + " " + Math.Round(at.y);
-	}
-
-	/// <summary>Whether a tap on it reaches it (WorldController's click takes the first of layers 8, 10, 11, 15, 16 and 30 that
-	/// the ray hits; a pedestrian standing in another's place can cover it).</summary>
-	static bool Touchable(Component c) {
-		float[] at = ScreenOf(c).Split(' ').Select(float.Parse).ToArray();
-		RaycastHit hit;
-		return Physics.Raycast(Camera.main.ScreenPointToRay(new Vector3(at[0], at[1], 0)), out hit, 10000, 0x100 | 0x400 | 0x800 | 0x8000 | 0x10000 | 0x40000000)
-			&& hit.collider.gameObject == c.gameObject;
 	}
 
 	/// <summary>The name of the first passenger whose pop shows this (e.g. "Coin" on its Pop/Icon), or null.</summary>
@@ -235,18 +223,25 @@ public class JobTests {
 		string first = Show();
 		Assert.Equal("intro1", Said(first));
 		Assert.Null(Line(first, "HUD/PauseButton"));
-		string[] timetable = Lesson("intro2", "timetable1", "timetable2", "timetable3", "timetable4");
-		Assert.NotNull(Line(timetable[2], "HUD/Shop/UserExperience"));
-		Assert.NotNull(Line(timetable[3], "HUD/InfoMenu/TimetableButton"));
-		Assert.Equal(Money(StartingMoney() - Cost("TimetableButton")), Shows(timetable[4], "HUD/Wallet"));
-		Assert.Equal(At(timetable[4], "Plate"), At(timetable[4], "Timetable"));
+		// The lesson's steps that ask for the shop are taken with the shop button.
+		Lesson("intro2", "timetable1");
+		string shop = Play.Do("tap ShopButton\nshow");
+		Assert.Contains("timetable2", Said(shop));
+		Assert.NotNull(Line(shop, "HUD/Shop/UserExperience"));
+		string[] timetable = Lesson("timetable3", "timetable4");
+		Assert.NotNull(Line(timetable[0], "HUD/InfoMenu/TimetableButton"));
+		Assert.Equal(Money(StartingMoney() - Cost("TimetableButton")), Shows(timetable[1], "HUD/Wallet"));
+		Assert.Equal(At(timetable[1], "Plate"), At(timetable[1], "Timetable"));
 		Lesson("timetable4");
 		Assert.Contains("timetableSuccess", Said(Play.Do("down Timetable\nmove 258 215\nup\nshow")));
-		string[] booth = Lesson("booth1", "booth2", "booth3", "booth4");
-		Assert.NotNull(Line(booth[1], "HUD/Shop/SystemOverhaul"));
-		Assert.NotNull(Line(booth[2], "HUD/MoneyMenu/TicketBoothButton"));
-		Assert.Equal(Money(StartingMoney() - Cost("TimetableButton") - Cost("TicketBoothButton")), Shows(booth[3], "HUD/Wallet"));
-		Assert.Equal(At(booth[3], "Plate"), At(booth[3], "TicketBooth"));
+		Lesson("booth1");
+		shop = Play.Do("tap ShopButton\nshow");
+		Assert.Contains("booth2", Said(shop));
+		Assert.NotNull(Line(shop, "HUD/Shop/SystemOverhaul"));
+		string[] booth = Lesson("booth3", "booth4");
+		Assert.NotNull(Line(booth[0], "HUD/MoneyMenu/TicketBoothButton"));
+		Assert.Equal(Money(StartingMoney() - Cost("TimetableButton") - Cost("TicketBoothButton")), Shows(booth[1], "HUD/Wallet"));
+		Assert.Equal(At(booth[1], "Plate"), At(booth[1], "TicketBooth"));
 		Lesson("booth4");
 		Assert.Contains("boothSuccess", Said(Play.Do("down TicketBooth\nmove 349 169\nup\nshow")));
 		string closed = Lesson("finalIntro", "")[1];
@@ -374,19 +369,18 @@ public class JobTests {
 		Assert.Contains(traffic, l => l.StartsWith("Pedestrian/Sprite | ") && l.Split(" | ")[1].EndsWith("Up"));
 		Assert.Contains(traffic, l => l.StartsWith("Pedestrian/Sprite | ") && l.Split(" | ")[1].EndsWith("Down"));
 		Station();
-		var last = new Dictionary<Car, Vector3>();
-		Until(() => {
-			Car[] stopped = Cars().Where(c => last.ContainsKey(c) && last[c] == c.transform.position).ToArray();
-			foreach (Car c in Cars()) last[c] = c.transform.position;
-			return stopped.GroupBy(c => c.name).Any(road => road.Count() >= 2);
-		}, 120);
+		// Cars and pedestrians standing still on a side of the road queue, each on a spot of its own.
+		var last = new Dictionary<Component, Vector3>();
+		Func<Component[][]> queues = () => {
+			Component[] traffic = Cars().Cast<Component>().Concat(Peds()).ToArray();
+			Component[][] still = traffic.Where(c => last.ContainsKey(c) && last[c] == c.transform.position).GroupBy(c => c.GetType().Name + c.transform.position.x).Select(q => q.ToArray()).ToArray();
+			foreach (Component c in traffic) last[c] = c.transform.position;
+			foreach (Component[] queue in still) foreach (Component a in queue) Assert.All(queue.Where(b => b != a), b => Assert.True((a.transform.position - b.transform.position).magnitude > 0.5f));
+			return still;
+		};
+		Until(() => queues().Any(q => q[0] is Car && q.Length >= 2), 120);
 		Component runner = null;
-		var waiting = new Dictionary<Component, Vector3>();
-		Until(() => {
-			runner = Runners().FirstOrDefault(r => waiting.ContainsKey(r) && waiting[r] == r.transform.position && Touchable(r));
-			foreach (Component r in Runners()) waiting[r] = r.transform.position;
-			return runner != null;
-		}, 900);
+		Until(() => (runner = queues().SelectMany(q => q).FirstOrDefault(r => Warning(r).gameObject.activeSelf)) != null, 900);
 		Play.Do("tap " + ScreenOf(runner));
 		Assert.False(Warning(runner).gameObject.activeSelf);
 		Assert.True(WorldController.instance.positiveSource.isPlaying);
@@ -509,6 +503,11 @@ public class JobTests {
 		Assert.Equal("0.00", FinanceController.instance.stuffBought.text);
 		Assert.StartsWith("06:0", Shows(Play.Do("wait 3\nshow"), "HUD/Clock"));
 		Assert.True(Spawner.instance._spawnRate < 15);
+		Play.Do("wait 460");
+		WaitFor(s => Line(s, "HUD/DailyReport") != null, 60);
+		string third = Play.Do("tap BackButton\nwait 3\nshow");
+		Assert.Null(Line(third, "HUD/DailyReport"));
+		Assert.StartsWith("06:0", Shows(third, "HUD/Clock"));
 	}
 
 	[Fact]
@@ -634,25 +633,50 @@ public class JobTests {
 		Assert.Equal(-25, Camera.main.transform.localPosition.x, 3);
 		Play.Do("pinch 300");
 		Assert.Equal(WorldController.ZOOM_MIN, Camera.main.orthographicSize);
+		OnScreenAfterLesson();
 		Play.Do("pinch -200");
 		Assert.Equal(WorldController.ZOOM_MAX, Camera.main.orthographicSize);
 		Assert.Equal(WorldController.ZOOM_MAX, WorldController.instance.groundCam.orthographicSize);
+		OnScreenAfterLesson();
+	}
+
+	/// <summary>A lesson pans the view to the crossing, and a drag then pans it on.</summary>
+	static void OnScreenAfterLesson() {
+		Play.Do("down 100 300\nmove 1200 300\nup");
+		TutorialController.instance.CenterOnTarget(Obj("Crossing").transform.position);
+		Vector2 at = At(Play.Do("wait 1\nshow"), "Crossing");
+		Assert.InRange(at.x, 0, 1280);
+		Assert.InRange(at.y, 0, 720);
+		Assert.NotEqual(at, At(Play.Do("down 640 400\nmove 600 380\nup\nshow"), "Crossing"));
 	}
 
 	[Fact]
 	public void Job22_SituationalLessons() {
-		Begin(skip: false);
+		string prefs = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "station-job22-" + Guid.NewGuid() + ".prefs");
+		Begin(skip: false, prefs: prefs, seed: 3);
 		Intro();
 		Assert.Equal("PauseButton", Shows(Show(), "HUD/PauseButton"));
 		string lesson = Play.Do("tap ShopButton\ntap SystemOverhaul\ntap ETicket\nshow");
 		Assert.StartsWith("eTicket1", Said(lesson));
 		Assert.Null(Line(lesson, "HUD/PauseButton"));
 		Assert.Equal(Shows(lesson, "HUD/Clock"), Shows(Play.Do("wait 2\nshow"), "HUD/Clock"));
-		Lesson("eTicket2", "eTicket3", "eTicket4");
+		Lesson("eTicket2", "eTicket3");
+		Assert.Contains("eTicket3", Said(Play.Do("tap ShopButton\ntap ShopButton\nshow")));
+		Lesson("eTicket4");
 		Assert.Equal("", Said(Play.Do("tap Lesson\nshow")));
 		BuyAndPlace("SystemOverhaul", "TouchOnMachineButton", 149, 196);
 		Assert.Equal("", Said(Play.Do("tap TouchOnMachine\nshow")));
+		Until(() => TutorialController.instance.isTutorialOpen, 300);
+		Assert.StartsWith("ped1", Said(Show()));
+		Ped runner = Peds().First(p => Warning(p).gameObject.activeSelf);
+		Assert.StartsWith("ped2", Said(Play.Do("tap Lesson\nwait 1\nshow")));
+		Assert.StartsWith("ped3", Said(Play.Do("tap " + ScreenOf(runner) + "\nshow")));
+		Assert.Equal("", Said(Play.Do("tap Lesson\nshow")));
 		WorldController.instance.Save();
-		Assert.True(PlayerPrefsX.GetBool("EticketDone"));
+		Play.Do("wait 0.1"); // saved data is written at the frame's end
+		// Continued, the lessons done stay done.
+		Play.Start(3, prefs);
+		Assert.Equal("", Said(Play.Do("wait 10\ntap PauseButton\nwait 1\ntap TouchOnMachine\nshow")));
+		Assert.True(TutorialController.instance.pedDone);
 	}
 }

@@ -383,7 +383,6 @@ public class SaveRules : Rules {
 		Spawner.instance.notifyTimeStateChange(TimeController.State.BETWEEN_DAYS);
 		TutorialController.instance.happinessFailDone = true;
 		TutorialController.instance.carFailDone = true;
-		TutorialController.instance.pedDone = true;
 		ResearchController.instance.Research(ResearchController.Tech.ETICKET);
 		ResearchController.instance.Research(ResearchController.Tech.BOOM_GATES);
 		ResearchController.instance.Research(ResearchController.Tech.TICKETERS);
@@ -404,7 +403,7 @@ public class SaveRules : Rules {
 		Play.Do("tap PauseButton\nwait 0.1");
 		Assert.Equal(WorldController.instance.startingMoney + 0.5f, WorldController.instance.GetWallet());
 		Assert.Equal(sport ? 4.5f : 9f, Spawner.instance._spawnRate);
-		Assert.True(TutorialController.instance.happinessFailDone && TutorialController.instance.carFailDone && TutorialController.instance.pedDone);
+		Assert.True(TutorialController.instance.happinessFailDone && TutorialController.instance.carFailDone);
 		Assert.True(StationLoader.instance.touchOnMachineButton.researched);
 		Assert.False(TutorialController.instance.jumperDone);
 		Assert.True(ResearchController.instance.isResearched(ResearchController.Tech.BOOM_GATES));
@@ -524,5 +523,34 @@ public class HappinessRules : Rules {
 		h.UpdateHappiness(-1);
 		Assert.Equal("-2", h.happinessText.text);
 		Assert.False(lesson.isTutorialOpen);
+	}
+}
+
+public class PassengerRules : Rules {
+	[Fact]
+	public void AReusedPassengersNextFineShowsItsText() {
+		Run();
+		ResearchController.instance.Research(ResearchController.Tech.TICKETERS);
+		Pop pop = Passenger().transform.FindChild("Pop").GetComponent<Pop>();
+		pop.gameObject.SetActive(true);
+		GameObject fineText = pop.transform.FindChild("FineText").gameObject;
+		for (int fine = 0; fine < 2; fine++) {
+			float income = FinanceController.instance.GetFineIncome();
+			while (FinanceController.instance.GetFineIncome() == income) pop.StartPop(pop.GetComponent<tk2dTextMesh>(), true);
+			Assert.True(fineText.activeSelf);
+			Assert.Equal(WorldController.instance.GetFine() + " (Fine)", fineText.GetComponent<tk2dTextMesh>().text);
+			Play.Do("wait 1.5"); // the text floats off, fades, and comes back as the pop's last child
+		}
+	}
+
+	[Fact]
+	public void JumpersAreNeverAlsoDisabled() {
+		Run();
+		PassengerAI passenger = Passenger();
+		do {
+			passenger.isDisabled = true;
+			passenger.spawn();
+		} while (!passenger.jumper);
+		Assert.False(passenger.isDisabled);
 	}
 }

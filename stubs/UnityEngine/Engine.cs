@@ -113,6 +113,7 @@ namespace UnityEngine {
 		internal static readonly List<Rigidbody> bodies = new List<Rigidbody>();
 		internal static readonly List<Camera> cameras = new List<Camera>();
 		internal static int building;
+		static double gameTime, realTime;
 		internal static int pendingLevel = -1;
 		static readonly List<Object> pendingDestroy = new List<Object>();
 		static readonly Dictionary<int, Action> levels = new Dictionary<int, Action>();
@@ -233,8 +234,11 @@ namespace UnityEngine {
 				pendingLevel = -1;
 				LoadLevel(level);
 			}
-			Time.time += Time.deltaTime;
-			Time.realtimeSinceStartup += FrameTime;
+			// Kept in double, as Unity does, so the float clock doesn't drift over a long run.
+			gameTime += Time.deltaTime;
+			realTime += FrameTime;
+			Time.time = (float)gameTime;
+			Time.realtimeSinceStartup = (float)realTime;
 			Frame++;
 			PlayerPrefs.Flush();
 		}
