@@ -97,7 +97,7 @@ public static partial class Scene {
 		world.costPop.popObject = popText;
 		time.meter = Text("Clock", hud, V(0, 2.6f, 5));
 		happiness.happinessText = Text("Happiness", hud, V(2.5f, 2.6f, 5));
-		tk2dSprite pause = Button("PauseButton", hud, V(4.8f, 2.6f, 5));
+		tk2dSprite pause = Button("PauseButton", hud, V(4.8f, 2.6f, 4)); // in front of the main menu
 		Add<PauseButton>(pause.gameObject).button = pause;
 		tk2dSprite shopButton = Button("ShopButton", hud, V(-4.8f, -2.5f, 5));
 		Audio(shopButton.gameObject, "Click");
@@ -185,8 +185,11 @@ public static partial class Scene {
 		time.screenEffects = Add<ScreenEffectController>(screen);
 		time.screenEffects.screen = Sprite(screen, "Screen");
 
-		// The main menu over the station, with the splash in front of it until WorldController pushes it back.
-		GameObject menu = Make("MainMenu", hud, V(0, 0, 7));
+		// The main menu over the station and the HUD's bars, with the splash in front of it until WorldController pushes
+		// it back.
+		GameObject menu = Make("MainMenu", hud, V(0, 0, 4.5f));
+		Box(menu, V(10.7f, 6, 0.1f), V(0, 0, 0.3f)); // catches the taps meant for the HUD and the station beneath, behind Play
+		Add<HudPress>(menu);
 		GameObject title = Make("Title", menu, V(0, 1.2f));
 		Sprite(title);
 		title.transform.localScale = V(0.25f, 1, 1);

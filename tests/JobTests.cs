@@ -541,7 +541,11 @@ public class JobTests {
 		string wallet = Shows(Show(), "HUD/Wallet"), happiness = Shows(Show(), "HUD/Happiness"), bought = FinanceController.instance.stuffBought.text;
 		string saved = Play.Do("tap FinanceButton\nshow");
 		Play.Start(2, prefs);
-		Assert.Equal(Money(StartingMoney()), Shows(Play.Do("wait 1\nshow"), "HUD/Wallet"));
+		// The main menu takes the taps meant for the HUD beneath it.
+		string menu = Play.Do("wait 1\ntap ShopButton\nshow");
+		Assert.Equal(Money(StartingMoney()), Shows(menu, "HUD/Wallet"));
+		Assert.Equal("ShopButton", Shows(menu, "HUD/ShopButton"));
+		Assert.Null(Line(menu, "HUD/Shop/ShopFrame"));
 		string loaded = Play.Do("tap PauseButton\nwait 1\ntap FinanceButton\nshow");
 		Assert.Null(Line(loaded, "HUD/MainMenu/Play"));
 		Assert.StartsWith("07:", Shows(loaded, "HUD/Clock"));

@@ -32,11 +32,13 @@ public abstract class Rules {
 		return s.x.ToString(CultureInfo.InvariantCulture) + " " + s.y.ToString(CultureInfo.InvariantCulture);
 	}
 
-	/// <summary>A fresh start with the clock running (or still paused behind the main menu).</summary>
+	/// <summary>A fresh start with the clock running and the main menu closed, as Play leaves them (or still paused behind the main menu).</summary>
 	protected static void Run(bool running = true) {
 		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		Play.Start();
-		if (running) PauseButton.instance.UnPause();
+		if (!running) return;
+		HUDController.instance.CloseMainMenu();
+		PauseButton.instance.UnPause();
 	}
 }
 
