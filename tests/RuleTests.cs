@@ -183,6 +183,23 @@ public class PlatformRules : Rules {
 		Assert.False(p.isTrainOnPlatform);
 		Assert.Null(p.getCurrentTrainOrNull());
 	}
+
+	[Fact]
+	public void AMarkerReachedWhilePausedActsOnlyOnceTimeRunsAgain() {
+		Run();
+		Platform p = Scheduler.instance.getAllPlatforms()[0];
+		Train train = ((GameObject)UnityEngine.Object.Instantiate(Scheduler.instance.train, p.waypoint1.transform.position, Quaternion.identity)).GetComponent<Train>();
+		train.Populate(p.waypoint2, p.waypoint3, p.waypoint4, RoadController.instance, p);
+		Engine.Step();
+		PauseButton.instance.Pause();
+		train.transform.position = p.waypoint4.transform.position;
+		Play.Do("wait 2");
+		Assert.False(train.audio.isPlaying);
+		PauseButton.instance.UnPause();
+		Engine.Step();
+		Assert.Same(train.arrive, train.audio.clip);
+		Assert.True(train.audio.isPlaying);
+	}
 }
 
 public class SchedulerRules : Rules {

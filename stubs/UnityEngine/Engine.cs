@@ -113,7 +113,7 @@ namespace UnityEngine {
 		internal static readonly List<Rigidbody> bodies = new List<Rigidbody>();
 		internal static readonly List<Camera> cameras = new List<Camera>();
 		internal static int building;
-		static double gameTime, realTime;
+		static double gameTime, realTime, physicsDue;
 		internal static int pendingLevel = -1;
 		static readonly List<Object> pendingDestroy = new List<Object>();
 		static readonly Dictionary<int, Action> levels = new Dictionary<int, Action>();
@@ -201,12 +201,14 @@ namespace UnityEngine {
 		}
 
 		// One frame: input edges, Start, physics, mouse events, Update, LateUpdate, then pending Destroy and
-		// LoadLevel, then time advances and PlayerPrefs are written if changed.
+		// LoadLevel, then time advances and PlayerPrefs are written if changed. Physics runs in fixed steps of
+		// FrameTime as scaled game time comes due, as Unity's fixed step does: each frame at full speed, none
+		// while the game is paused (timeScale near zero).
 		public static void Step() {
 			Time.deltaTime = FrameTime * Time.timeScale;
 			Input.BeginFrame();
 			RunStarts();
-			Physics.Step(Time.deltaTime);
+			for (physicsDue += Time.deltaTime; physicsDue >= FrameTime; physicsDue -= FrameTime) Physics.Step(FrameTime);
 			if (Input.GetMouseButtonDown(0)) {
 				mouseTarget = Physics.MousePick(Input.mousePosition);
 				if (mouseTarget != null) mouseTarget.SendMessage("OnMouseDown", null, SendMessageOptions.DontRequireReceiver);
