@@ -454,7 +454,7 @@ public class PassengerAI : AgentAI, IQueuer, TimeController.Listener, TrainArriv
 		if(isDisabled && disabledWarning) {
 			disabledWarning = false;
 			warningPop.StopWarningPop();
-			_collider.enabled = true;
+			_collider.enabled = false;
 			hPop(DISABLED_MISSED_TRAIN_PENALY);
 			if(!TutorialController.instance.disabledFailDone) {
 				TutorialController.instance.OpenDisFail1();

@@ -425,6 +425,13 @@ public class JobTests {
 		int now = HappinessController.instance.happiness;
 		Assert.Equal(now.ToString(), Shows(missed, "HUD/Happiness"));
 		Assert.True(now < happiness, happiness + " -> " + now);
+		// One who missed the train takes no press (it pans the view), and warns again when the next train is in.
+		PassengerAI left = Passengers().First(p => p.isDisabled && !p.disabledWarning && Math.Abs(p.transform.position.z) > 5);
+		Play.Do("tap Lesson\ntap Lesson\nwait 1");
+		string at = ScreenOf(left);
+		Play.Do("down " + at + "\nmove 640 500\nup");
+		Assert.NotEqual(at, ScreenOf(left));
+		Until(() => left.disabledWarning, 300);
 	}
 
 	[Fact]
