@@ -185,8 +185,7 @@ public static partial class Scene {
 		time.screenEffects = Add<ScreenEffectController>(screen);
 		time.screenEffects.screen = Sprite(screen, "Screen");
 
-		// The main menu over the station and the HUD's bars, with the splash in front of it until WorldController pushes
-		// it back.
+		// The main menu over the station and the HUD's bars; the splash is behind it once WorldController pushes it back.
 		GameObject menu = Make("MainMenu", hud, V(0, 0, 4.5f));
 		Box(menu, V(10.7f, 6, 0.1f), V(0, 0, 0.3f)); // catches the taps meant for the HUD and the station beneath, behind Play
 		Add<HudPress>(menu);
