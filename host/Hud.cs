@@ -185,7 +185,7 @@ public static partial class Scene {
 		time.screenEffects = Add<ScreenEffectController>(screen);
 		time.screenEffects.screen = Sprite(screen, "Screen");
 
-		// The main menu over the station and the HUD's bars; the splash is behind it once WorldController pushes it back.
+		// The main menu over the station and the HUD's bars, with the splash in front of it.
 		GameObject menu = Make("MainMenu", hud, V(0, 0, 4.5f));
 		Box(menu, V(10.7f, 6, 0.1f), V(0, 0, 0.3f)); // catches the taps meant for the HUD and the station beneath, behind Play
 		Add<HudPress>(menu);
@@ -197,8 +197,9 @@ public static partial class Scene {
 		Add<PlayButton>(play.gameObject).sprite = play;
 		tk2dSprite tick = Button("SkipTutorials", menu, V(0, -1.2f), "Ticked");
 		Add<TutorialTickbox>(tick.gameObject).box = tick;
-		GameObject splash = Make("Splash", hud, V(0, 0, 7));
+		GameObject splash = Make("Splash", hud, V(0, 0, 1.5f)); // in front of the menu and the pause button, also once WorldController pushes it back by 2
 		Box(splash, V(10.7f, 6, 0.1f));
+		Add<HudPress>(splash);
 		SplashScreen splashScreen = Add<SplashScreen>(splash);
 		splashScreen.text = Text("SplashText", splash, V(0, -1), "A station game");
 		splashScreen.logo = Sprite("Logo", splash, V(0, 0.5f));

@@ -172,8 +172,9 @@ public class JobTests {
 		Play.Start();
 		string first = Show();
 		string fadedIn = Play.Do("wait 3\nshow");
-		string fadingOut = Play.Do("wait 5.5\nshow");
-		string after = Play.Do("wait 3\nshow");
+		// A tap on the splash shortens its hold by a second: the logo fades out a second early, and is gone a second early.
+		string fadingOut = Play.Do("tap Floor\nwait 4.5\nshow");
+		string after = Play.Do("wait 1\nshow");
 		Assert.True(Alpha(first, "HUD/Splash/Logo") < 0.1f);
 		Assert.True(Alpha(fadedIn, "HUD/Splash/Logo") > 0.9f);
 		Assert.InRange(Alpha(fadingOut, "HUD/Splash/Logo"), 0.1f, 0.9f);
@@ -549,7 +550,7 @@ public class JobTests {
 		string saved = Play.Do("tap FinanceButton\nshow");
 		Play.Start(2, prefs);
 		// The main menu takes the taps meant for the HUD beneath it.
-		string menu = Play.Do("wait 1\ntap ShopButton\nshow");
+		string menu = Play.Do("wait 10\ntap ShopButton\nshow");
 		Assert.Equal(Money(StartingMoney()), Shows(menu, "HUD/Wallet"));
 		Assert.Equal("ShopButton", Shows(menu, "HUD/ShopButton"));
 		Assert.Null(Line(menu, "HUD/Shop/ShopFrame"));

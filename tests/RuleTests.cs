@@ -32,11 +32,12 @@ public abstract class Rules {
 		return s.x.ToString(CultureInfo.InvariantCulture) + " " + s.y.ToString(CultureInfo.InvariantCulture);
 	}
 
-	/// <summary>A fresh start with the clock running and the main menu closed, as Play leaves them (or still paused behind the main menu).</summary>
+	/// <summary>A fresh start with the splash gone, the clock running and the main menu closed, as Play leaves them (or still paused behind the main menu).</summary>
 	protected static void Run(bool running = true) {
 		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		Play.Start();
 		if (!running) return;
+		Play.Do("wait 10");
 		HUDController.instance.CloseMainMenu();
 		PauseButton.instance.UnPause();
 	}
@@ -419,7 +420,7 @@ public class SaveRules : Rules {
 		bool sport = PlayerPrefs.GetInt("TimeCtrl.sport") == 1;
 
 		Play.Start(2, prefs);
-		Play.Do("tap PauseButton\nwait 0.1");
+		Play.Do("wait 10\ntap PauseButton\nwait 0.1");
 		Assert.Equal(WorldController.instance.startingMoney + 0.5f, WorldController.instance.GetWallet());
 		Assert.Equal(sport ? 4.5f : 9f, Spawner.instance._spawnRate);
 		Assert.True(TutorialController.instance.happinessFailDone && TutorialController.instance.carFailDone);
