@@ -92,6 +92,7 @@ public class AgentAI : SpawnableAI {
 		_startWait = false;
 		_slowDownAtDestination = true;
 		_intermediateDestination = chooseDestination();
+		setGiveUpTimer((_trans.position - _intermediateDestination).magnitude);
 	}
 	
 	// Update is called once per frame
@@ -217,6 +218,7 @@ public class AgentAI : SpawnableAI {
 			_wait = false;
 			_slowDownAtDestination = true;
 			_intermediateDestination = chooseDestination();
+			setGiveUpTimer((_trans.position - _intermediateDestination).magnitude);
 		}
 	}
 

@@ -23,8 +23,8 @@ public class Car : MonoBehaviour {
 	
 	public const float BOOM_GATES_IGNORE_CHANCE = 1.0f;
 	/// <summary>
-	/// Compared with Random.Range(1,100), an integer from 1 to 99; rolls below the chance count.
-	/// For example, 8.0 matches rolls 1 to 7, 7 of 99.
+	/// Compared with Random.Range(0,100), an integer from 0 to 99; rolls below the chance count.
+	/// For example, 8.0 matches rolls 0 to 7, 8 of 100.
 	/// </summary>
 	public const float NO_GATES_IGNORE_CHANCE = 8.0f;
 	
@@ -120,7 +120,7 @@ public class Car : MonoBehaviour {
 				if(TutorialController.instance.introDone && !TutorialController.instance.isTutorialOpen){
 					// This roll happens only after the intro tutorial and while no tutorial is
 					// open.
-					if(Random.Range(1,100) < (RoadController.instance.isBoomResearched ? Car.BOOM_GATES_IGNORE_CHANCE : Car.NO_GATES_IGNORE_CHANCE)){
+					if(Random.Range(0,100) < (RoadController.instance.isBoomResearched ? Car.BOOM_GATES_IGNORE_CHANCE : Car.NO_GATES_IGNORE_CHANCE)){
 						ignoreBoom = true;
 					}
 				}

@@ -51,14 +51,15 @@ public class FinanceController : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Duplicates are destroyed only in debug builds. In other builds a second component stays, but
-	/// it never becomes the instance.
+	/// Duplicates are destroyed; only debug builds log a warning. The first component stays the
+	/// instance.
 	/// </summary>
 	private void Awake () {
 		if (_instance == null) {
 			_instance = this;
-		} else if (Debug.isDebugBuild) {
-			Debug.LogWarning ("An instance of FinanceController already exists on " + instance.gameObject.name + ", destroying this one.", this);
+		} else {
+			if (Debug.isDebugBuild)
+				Debug.LogWarning ("An instance of FinanceController already exists on " + instance.gameObject.name + ", destroying this one.", this);
 			Destroy (this);
 		}
 	}

@@ -65,7 +65,7 @@ public class FocusPulse : MonoBehaviour {
 	
 	public void StartPulse() {
 		// Keeps the first default scale when restarted mid-pulse.
-		if(!pulse) {
+		if(sizePulse == 0) {
 			defaultScale = sprite.scale;
 		}
 		// Resets lastFrame so the first frame does not take a large step.

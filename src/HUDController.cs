@@ -31,8 +31,9 @@ public class HUDController : MonoBehaviour {
 	public void Awake() {
 		if (_instance == null) {
 			_instance = this;
-		} else if (Debug.isDebugBuild) {
-			Debug.LogWarning("An instance of HUDController already exists on " + instance.gameObject.name + ", destroying this one.", this);
+		} else {
+			if (Debug.isDebugBuild)
+				Debug.LogWarning("An instance of HUDController already exists on " + instance.gameObject.name + ", destroying this one.", this);
 			Destroy(this);
 		}
 	}

@@ -20,8 +20,9 @@ public class HappinessController : MonoBehaviour {
 	public void Awake() {
 		if (_instance == null) {
 			_instance = this;
-		} else if (Debug.isDebugBuild) {
-			Debug.LogWarning("An instance of HappinessController already exists on " + instance.gameObject.name + ", destroying this one.", this);
+		} else {
+			if (Debug.isDebugBuild)
+				Debug.LogWarning("An instance of HappinessController already exists on " + instance.gameObject.name + ", destroying this one.", this);
 			Destroy(this);
 		}
 	}

@@ -21,8 +21,9 @@ public class ObjectPlate : MonoBehaviour {
 	public void Awake() {
 		if (_instance == null) {
 			_instance = this;
-		} else if (Debug.isDebugBuild) {
-			Debug.LogWarning("An instance of ObjectPlate already exists on " + instance.gameObject.name + ", destroying this one.", this);
+		} else {
+			if (Debug.isDebugBuild)
+				Debug.LogWarning("An instance of ObjectPlate already exists on " + instance.gameObject.name + ", destroying this one.", this);
 			Destroy(this);
 		}
 	}

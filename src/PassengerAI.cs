@@ -880,7 +880,7 @@ public class PassengerAI : AgentAI, IQueuer, TimeController.Listener, TrainArriv
 				}
 			}
 
-			pop.font = WorldController.instance.GetRedFont();
+			hapPop.font = WorldController.instance.GetRedFont();
 			hapPop.color = Color.white;
 
 			pop_type = "Mad";
@@ -897,7 +897,7 @@ public class PassengerAI : AgentAI, IQueuer, TimeController.Listener, TrainArriv
 				}
 			}
 
-			pop.font = WorldController.instance.GetGreenFont();
+			hapPop.font = WorldController.instance.GetGreenFont();
 			hapPop.color = Color.white;
 
 			pop_type = "Happy";
@@ -1321,9 +1321,9 @@ public class PassengerAI : AgentAI, IQueuer, TimeController.Listener, TrainArriv
 			}
 
 			if(nearestSign != null) {
-				// Only switch to a new sign if none has been reached yet, or if the new goal's
-				// squared length from the world origin is smaller than the remembered goal's.
-				if(!_reachedSign || nextGoal.sqrMagnitude < _goal.sqrMagnitude) {
+				// Only switch to a new sign if none has been reached yet, or if the new goal is
+				// nearer to the passenger than the remembered goal.
+				if(!_reachedSign || (nextGoal - pos).sqrMagnitude < (_goal - pos).sqrMagnitude) {
 					_goal = nextGoal;
 					_reachedSign = false;
 					_goalDistance = -1;

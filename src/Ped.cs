@@ -119,9 +119,9 @@ public class Ped : MonoBehaviour {
 			if(col.gameObject.name == boom && !running) { 
 				waitForCar = true;
 				if(TutorialController.instance.introDone && !TutorialController.instance.isTutorialOpen) {
-					// Integer Random.Range(1,100) yields 1 to 99, so a chance of 8 passes on 1 to
-					// 7, 7 in 99.
-					if(Random.Range(1,100) < (RoadController.instance.isPedestrianBoomResearched ? BOOM_GATES_IGNORE_CHANCE : NO_GATES_IGNORE_CHANCE)) {
+					// Integer Random.Range(0,100) yields 0 to 99, so a chance of 8 passes on 0 to
+					// 7, 8 in 100.
+					if(Random.Range(0,100) < (RoadController.instance.isPedestrianBoomResearched ? BOOM_GATES_IGNORE_CHANCE : NO_GATES_IGNORE_CHANCE)) {
 						ignoreBoom = true;
 					}
 				}

@@ -75,8 +75,8 @@ public class Platform {
     /// throws.
     /// </summary>
     public void arrive(Train train) {
-        _isTrainOnPlatform = true;
         if (_train == train) {
+            _isTrainOnPlatform = true;
             foreach (TrainArrivalListener listener in _listeners) {
                 listener.notifyOfArrival(train);
             }

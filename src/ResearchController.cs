@@ -24,8 +24,9 @@ public class ResearchController : MonoBehaviour {
 	public void Awake() {
 		if (_instance == null) {
 			_instance = this;
-		} else if (Debug.isDebugBuild) {
-			Debug.LogWarning("An instance of ResearchController already exists on " + instance.gameObject.name + ", destroying this one.", this);
+		} else {
+			if (Debug.isDebugBuild)
+				Debug.LogWarning("An instance of ResearchController already exists on " + instance.gameObject.name + ", destroying this one.", this);
 			Destroy(this);
 		}
 	}

@@ -109,14 +109,15 @@ public class RoadController : MonoBehaviour
     }
     
     /// <summary>
-    /// Duplicates are only removed in debug builds. Destroy(this) removes just this component, not
-    /// its GameObject.
+    /// Duplicates are removed; only debug builds log a warning. Destroy(this) removes just this
+    /// component, not its GameObject.
     /// </summary>
     public void Awake() {
         if (_instance == null) {
             _instance = this;
-        } else if (Debug.isDebugBuild) {
-            Debug.LogWarning("An instance of " + GetType() + " already exists on " + RoadController.instance.gameObject.name + ", destroying this one.", this);
+        } else {
+            if (Debug.isDebugBuild)
+                Debug.LogWarning("An instance of " + GetType() + " already exists on " + RoadController.instance.gameObject.name + ", destroying this one.", this);
             Destroy(this);
         }
     }
@@ -329,8 +330,12 @@ public class RoadController : MonoBehaviour
 			PedBoomDown.gameObject.layer = 0;
 			PedBoomUp.SortingOrder = 2;
 
-			boomgate.transform.Translate(0,6,0);
-			boomgate2.transform.Translate(0,6,0);
+			// The gate colliders are already up when the lowering is only rerun after research.
+			if(trainsComing == 1)
+			{
+				boomgate.transform.Translate(0,6,0);
+				boomgate2.transform.Translate(0,6,0);
+			}
 			
 			// Alarm sounds only play once the boom has been researched.
 			if(boomResearched)

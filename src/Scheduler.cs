@@ -42,8 +42,9 @@ public class Scheduler : MonoBehaviour
     private void Awake() {
         if (_instance == null) {
             _instance = this;
-        } else if (Debug.isDebugBuild) {
-            Debug.LogWarning("An instance of " + GetType() + " already exists on " + Scheduler.instance.gameObject.name + ", destroying this one.", this);
+        } else {
+            if (Debug.isDebugBuild)
+                Debug.LogWarning("An instance of " + GetType() + " already exists on " + Scheduler.instance.gameObject.name + ", destroying this one.", this);
             Destroy(this);
         }
     }

@@ -69,9 +69,9 @@ public class SliderBar : MonoBehaviour {
 				// Only layer 15 colliders are tracked, so the drag follows the track under the
 				// cursor.
 				if (Physics.Raycast(ray, out hit, 100.0f, mask)){
-					float handlePos = transform.InverseTransformDirection(hit.point).x;
+					float handlePos = transform.InverseTransformPoint(hit.point).x;
 					
-					handle.transform.position = new Vector3(handlePos, handle.transform.position.y, handle.transform.position.z);
+					handle.transform.localPosition = new Vector3(handlePos, handle.transform.localPosition.y, handle.transform.localPosition.z);
 					
 					// Clamped in local space so the handle never leaves the track ends.
 					if(handle.transform.localPosition.x<lowerLimit){

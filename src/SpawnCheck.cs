@@ -5,6 +5,8 @@ using UnityEngine;
 /// </summary>
 public class SpawnCheck : MonoBehaviour {
 	public RoadController controller;
+	// how many objects overlap the spawn point
+	private int overlaps;
 	// Use this for initialization
 	void Start () {
 	
@@ -16,10 +18,14 @@ public class SpawnCheck : MonoBehaviour {
 	}
 	
 	void OnCollisionEnter(Collision col) {
+		overlaps++;
 		controller.StopSpawning();
 	}
 	
 	void OnCollisionExit(Collision col) {
-		controller.ResumeSpawning();
+		overlaps--;
+		if(overlaps == 0) {
+			controller.ResumeSpawning();
+		}
 	}
 }

@@ -52,13 +52,13 @@ public class Spawner : MonoBehaviour, TimeController.Listener {
         if (_instance == null) {
             _instance = this;
         }
-        else if (UnityEngine.Debug.isDebugBuild) {
-            UnityEngine.Debug.LogWarning(
+        else {
+            if (UnityEngine.Debug.isDebugBuild)
+                UnityEngine.Debug.LogWarning(
                 "An instance of Spawner already exists on " +
                 instance.gameObject.name + ", destroying this one.",
                 this);
-            // Only this component is removed, and only in debug builds; otherwise the first
-            // Spawner stays the instance.
+            // Only this component is removed; the first Spawner stays the instance.
             Destroy(this);
         }
     }

@@ -32,8 +32,9 @@ public class StationLoader : MonoBehaviour {
         if (_instance == null) {
             _instance = this;
         } 
-        else if (UnityEngine.Debug.isDebugBuild) {
-            UnityEngine.Debug.LogWarning(
+        else {
+            if (UnityEngine.Debug.isDebugBuild)
+                UnityEngine.Debug.LogWarning(
                 "An instance of StationLoader already exists on " + 
                 instance.gameObject.name + ", destroying this one.", 
                 this);

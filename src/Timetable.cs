@@ -28,11 +28,11 @@ public class Timetable : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The count starts at duration, so the first Update past this call notifies at once.
+	/// The count starts at zero, so the customer is notified once duration seconds have passed.
 	/// </summary>
 	public void Activate(GameObject cus){
 		customer = cus;
-		durCount = duration;
+		durCount = 0;
 		used = true;
 	}
 

@@ -151,8 +151,9 @@ public class TutorialController : MonoBehaviour {
 	void Awake(){
 		if (_instance == null) {
 			_instance = this;
-		} else if (Debug.isDebugBuild) {
-			Debug.LogWarning ("An instance of TutorialController already exists on " + instance.gameObject.name + ", destroying this one.", this);
+		} else {
+			if (Debug.isDebugBuild)
+				Debug.LogWarning ("An instance of TutorialController already exists on " + instance.gameObject.name + ", destroying this one.", this);
 			Destroy (this);
 		}
 		speechTextFlip.renderer.enabled = false;

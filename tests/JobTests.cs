@@ -665,7 +665,7 @@ public class JobTests {
 	[Fact]
 	public void Job22_SituationalLessons() {
 		string prefs = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "station-job22-" + Guid.NewGuid() + ".prefs");
-		Begin(skip: false, prefs: prefs, seed: 3);
+		Begin(skip: false, prefs: prefs, seed: 4);
 		Intro();
 		Assert.Equal("PauseButton", Shows(Show(), "HUD/PauseButton"));
 		string lesson = Play.Do("tap ShopButton\ntap SystemOverhaul\ntap ETicket\nshow");
@@ -687,7 +687,7 @@ public class JobTests {
 		WorldController.instance.Save();
 		Play.Do("wait 0.1"); // saved data is written at the frame's end
 		// Continued, the lessons done stay done.
-		Play.Start(3, prefs);
+		Play.Start(4, prefs);
 		Assert.Equal("", Said(Play.Do("wait 10\ntap PauseButton\nwait 1\ntap TouchOnMachine\nshow")));
 		Assert.True(TutorialController.instance.pedDone);
 	}

@@ -520,6 +520,20 @@ public class ResearchRules : Rules {
 		foreach (tk2dSprite fence in road.fences) Assert.True(fence.renderer.enabled);
 		Assert.Equal(3, rc.GetSafetyTech());
 	}
+
+	[Fact]
+	public void BoomGatesResearchedUnderALoweredBoomLeaveTheGatesWhereTheLastTrainRaisesThem() {
+		Run();
+		RoadController road = RoadController.instance;
+		Vector3 raised = road.boomgate.transform.position;
+		road.LowerBoom();
+		ResearchController.instance.Research(ResearchController.Tech.BOOM_GATES);
+		road.LowerBoom();
+		Assert.True(road.alarm.isPlaying);
+		road.RaiseBoom();
+		road.RaiseBoom();
+		Assert.Equal(raised, road.boomgate.transform.position);
+	}
 }
 
 public class HappinessRules : Rules {
@@ -572,5 +586,17 @@ public class PassengerRules : Rules {
 			passenger.spawn();
 		} while (!passenger.jumper);
 		Assert.False(passenger.isDisabled);
+	}
+
+	[Fact]
+	public void AFreshPassengerKeepsItsFirstDestinationForItsGiveUpTime() {
+		Run();
+		PauseButton.instance.Pause();
+		PassengerAI passenger = ((GameObject)UnityEngine.Object.Instantiate(Spawner.instance.agentPrefab, new Vector3(-12, 1, 2), Quaternion.identity)).GetComponent<PassengerAI>();
+		Engine.Step();
+		Vector3 first = passenger.currentDestination;
+		PauseButton.instance.UnPause();
+		Engine.Step();
+		Assert.Equal(first, passenger.currentDestination);
 	}
 }
