@@ -592,7 +592,8 @@ public class PassengerRules : Rules {
 	public void AFreshPassengerKeepsItsFirstDestinationForItsGiveUpTime() {
 		Run();
 		PauseButton.instance.Pause();
-		PassengerAI passenger = ((GameObject)UnityEngine.Object.Instantiate(Spawner.instance.agentPrefab, new Vector3(-12, 1, 2), Quaternion.identity)).GetComponent<PassengerAI>();
+		PassengerAI passenger = Passenger();
+		passenger.enabled = true;
 		Engine.Step();
 		Vector3 first = passenger.currentDestination;
 		PauseButton.instance.UnPause();
