@@ -180,12 +180,12 @@ public class AgentAI : SpawnableAI {
 		}
 
 		// calc force and normalize it
-		Vector3 newVelocity = _body.mass * ((goal - velocity) / Time.deltaTime);
-		if (newVelocity.magnitude > FORCE_CAP) {
-			newVelocity *= FORCE_CAP / newVelocity.magnitude;
+		Vector3 force = _body.mass * ((goal - velocity) / Time.deltaTime);
+		if (force.magnitude > FORCE_CAP) {
+			force *= FORCE_CAP / force.magnitude;
 		}
 
-		_body.AddForce(newVelocity);
+		_body.AddForce(force);
 	}
 
 	// make a swerve timer to get off of object in way

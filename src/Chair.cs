@@ -34,10 +34,10 @@ public class Chair : MonoBehaviour, IUsable, PointOfInterest {
 	public tk2dSprite overlay;
 	
 	/// <summary>
-	/// Facing runs from 1 to 4. The per-facing arrays are indexed position-1 and need 4 entries
+	/// Facing runs from 1 to 4. The per-facing arrays are indexed facing-1 and need 4 entries
 	/// each.
 	/// </summary>
-	private int position = 1;
+	private int facing = 1;
 	
 	private Transform _trans;
 	private IQueuer[] _users;
@@ -74,40 +74,40 @@ public class Chair : MonoBehaviour, IUsable, PointOfInterest {
 	}
 	
 	public void RotateRight() {
-		position++;
-		if(position == 5) {
-			position = 1;
+		facing++;
+		if(facing == 5) {
+			facing = 1;
 		}
 		updateRotate();
 	}
 	
 	public void RotateLeft() {
-		position --;
-		if(position == 0) {
-			position = 4;
+		facing --;
+		if(facing == 0) {
+			facing = 4;
 		}
 		updateRotate();
 	}
 	
 	private void updateRotate() {
-		persons[0].transform.localPosition = person1Coords[position-1];
-		persons[0].transform.localEulerAngles = rotations[position-1];
+		persons[0].transform.localPosition = person1Coords[facing-1];
+		persons[0].transform.localEulerAngles = rotations[facing-1];
 		
-		persons[1].transform.localPosition = person2Coords[position-1];
-		persons[1].transform.localEulerAngles = rotations[position-1];
+		persons[1].transform.localPosition = person2Coords[facing-1];
+		persons[1].transform.localEulerAngles = rotations[facing-1];
 		
-		persons[2].transform.localPosition = person3Coords[position-1];
-		persons[2].transform.localEulerAngles = rotations[position-1];
+		persons[2].transform.localPosition = person3Coords[facing-1];
+		persons[2].transform.localEulerAngles = rotations[facing-1];
 		
-		overlay.scale  = overlayScales[position-1];
-		overlay.transform.localPosition = overlayCoords[position-1];
+		overlay.scale  = overlayScales[facing-1];
+		overlay.transform.localPosition = overlayCoords[facing-1];
 		
 		updateSprites();
 	}
 	
 	private void updateSprites() {
 		string seatPosition = string.Empty;
-		switch(position) {
+		switch(facing) {
 			case 1:
 				seatPosition = "SE";
 				break;
@@ -276,7 +276,7 @@ public class Chair : MonoBehaviour, IUsable, PointOfInterest {
 	
 	public void StartPulse() {
 		// The pulse is sized to the current facing's overlay scale.
-		pulse.StartPulse(overlayScales[position-1]);
+		pulse.StartPulse(overlayScales[facing-1]);
 	}
 	
 	public void StopPulse() {

@@ -1228,61 +1228,61 @@ public class PassengerAI : AgentAI, IQueuer, TimeController.Listener, TrainArriv
 					float distance = (pos-eachSign.position).magnitude;
 					
 					if(!_paid) {
-						float topDistance = distance+eachSign.getDistance(_eTicket ? PointOfInterestType.EPAYMENT : PointOfInterestType.PAYMENT);
-						if(topDistance < currentDistance) {
-							currentDistance = topDistance;
+						float routeDistance = distance+eachSign.getDistance(_eTicket ? PointOfInterestType.EPAYMENT : PointOfInterestType.PAYMENT);
+						if(routeDistance < currentDistance) {
+							currentDistance = routeDistance;
 							nearestSign = eachSign;
 							nextGoal = eachSign.getGoal(_eTicket ? PointOfInterestType.EPAYMENT : PointOfInterestType.PAYMENT);
 						}
-						if(topDistance < float.PositiveInfinity) {
+						if(routeDistance < float.PositiveInfinity) {
 							validPaySign = true;
 						}
 					}
 					if(needsTopUp) {
-						float topDistance = distance+eachSign.getDistance(PointOfInterestType.TOP_UP);
-						if(topDistance < currentDistance) {
-							currentDistance = topDistance;
+						float routeDistance = distance+eachSign.getDistance(PointOfInterestType.TOP_UP);
+						if(routeDistance < currentDistance) {
+							currentDistance = routeDistance;
 							nearestSign = eachSign;
 							nextGoal = eachSign.getGoal(PointOfInterestType.TOP_UP);
 						}
-						if(topDistance < float.PositiveInfinity) {
+						if(routeDistance < float.PositiveInfinity) {
 							validTopUpSign = true;
 						}
 					}
 					if(wantsToilet) {
-						float topDistance = distance+eachSign.getDistance(PointOfInterestType.TOILET);
-						if(topDistance < currentDistance) {
-							currentDistance = topDistance;
+						float routeDistance = distance+eachSign.getDistance(PointOfInterestType.TOILET);
+						if(routeDistance < currentDistance) {
+							currentDistance = routeDistance;
 							nearestSign = eachSign;
 							nextGoal = eachSign.getGoal(PointOfInterestType.TOILET);
 						}
-						if(topDistance < float.PositiveInfinity) {
+						if(routeDistance < float.PositiveInfinity) {
 							validToiletSign = true;
 						}
 					}
 					if(wantsVending) {
-						float topDistance = distance+eachSign.getDistance(PointOfInterestType.VENDING);
-						if(topDistance < currentDistance) {
-							currentDistance = topDistance;
+						float routeDistance = distance+eachSign.getDistance(PointOfInterestType.VENDING);
+						if(routeDistance < currentDistance) {
+							currentDistance = routeDistance;
 							nearestSign = eachSign;
 							nextGoal = eachSign.getGoal(PointOfInterestType.VENDING);
 						}
-						if(topDistance < float.PositiveInfinity) {
+						if(routeDistance < float.PositiveInfinity) {
 							validVendingSign = true;
 						}
 					}
 					if(_platform == null) {
-						float topDistance = distance+eachSign.getDistance(PointOfInterestType.TIMETABLE);
-						if(topDistance < currentDistance) {
-							currentDistance = topDistance;
+						float routeDistance = distance+eachSign.getDistance(PointOfInterestType.TIMETABLE);
+						if(routeDistance < currentDistance) {
+							currentDistance = routeDistance;
 							nearestSign = eachSign;
 							nextGoal = eachSign.getGoal(PointOfInterestType.TIMETABLE);
 						}
 					}
 					if(_paid && _platform != null && !needsTopUp && !wantsToilet && !wantsVending) {
-						float topDistance = distance + eachSign.getDistance(_platform);
-						if(topDistance < currentDistance) {
-							currentDistance = topDistance;
+						float routeDistance = distance + eachSign.getDistance(_platform);
+						if(routeDistance < currentDistance) {
+							currentDistance = routeDistance;
 							nearestSign = eachSign;
 							nextGoal = eachSign.getGoal(_platform);
 						}

@@ -149,27 +149,27 @@ public class Ped : MonoBehaviour {
 	public void Populate(GameObject way, bool rev, tk2dSpriteAnimation an, int colour){
 		// way must have at least one child; the path starts there.
 		waypoint = way.transform.GetChild (0).gameObject;
-		string x = string.Empty;
+		string direction = string.Empty;
 		if(rev) {
 			boom = "Boomgate2";
-			x = "Down";
+			direction = "Down";
 			prox.transform.Translate(0,0,0.6f);
 		} else {
 			boom = "Boomgate";
-			x = "Up";
+			direction = "Up";
 			sprite.SortingOrder = 3;
 			prox.transform.Translate(0,0, -0.6f);
 		}
 		spriteAnimator.Library = an;
 		switch(colour){
 		case 0:
-			spriteAnimator.Play("Blue" + x); _animPlaying = true;
+			spriteAnimator.Play("Blue" + direction); _animPlaying = true;
 			break;
 		case 1:
-			spriteAnimator.Play("Red" + x); _animPlaying = true;
+			spriteAnimator.Play("Red" + direction); _animPlaying = true;
 			break;
 		case 2:
-			spriteAnimator.Play("Green" + x); _animPlaying = true;
+			spriteAnimator.Play("Green" + direction); _animPlaying = true;
 			break;
 		default:
 			break;

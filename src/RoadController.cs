@@ -221,10 +221,10 @@ public class RoadController : MonoBehaviour
 		if(pedTime < 0 && !paused)
 		{
 			GameObject newObject = (GameObject)Instantiate(pedestrian, pedWaypoint.transform.position, Quaternion.identity); 
-			Ped scriptCar = newObject.GetComponent("Ped") as Ped;
+			Ped scriptPed = newObject.GetComponent("Ped") as Ped;
 			// The integer Range excludes the upper bound, so the choice is 0, 1 or 2.
 			int animChoice = UnityEngine.Random.Range(0,3);
-			scriptCar.Populate(pedWaypoint,false,pedAnimUp,animChoice);
+			scriptPed.Populate(pedWaypoint,false,pedAnimUp,animChoice);
 			newObject.name = "Pedestrian"; 
 			// One gap in five is a long 4 to 16 seconds; otherwise it is 0.2 to 10.5 seconds.
 			if(UnityEngine.Random.value < .2f)
@@ -240,9 +240,9 @@ public class RoadController : MonoBehaviour
 		if(pedTime2 < 0 && !paused)
 		{
 			GameObject newObject = (GameObject)Instantiate(pedestrian, pedWaypoint2.transform.position, Quaternion.identity); 
-			Ped scriptCar = newObject.GetComponent("Ped") as Ped;
+			Ped scriptPed = newObject.GetComponent("Ped") as Ped;
 			int animChoice = UnityEngine.Random.Range(0,3);
-			scriptCar.Populate(pedWaypoint2,true,pedAnimDown,animChoice);
+			scriptPed.Populate(pedWaypoint2,true,pedAnimDown,animChoice);
 			newObject.name = "Pedestrian"; 
 			if(UnityEngine.Random.value < .2f)
 			{

@@ -130,16 +130,16 @@ public class Scheduler : MonoBehaviour
 		if (up)
 		{
 			GameObject newObject = (GameObject)Instantiate(trainUp, p.waypoint3.transform.position, Quaternion.identity);
-			Train scriptCar = newObject.GetComponent("Train") as Train;
-			scriptCar.Populate(p.waypoint4, p.waypoint1, p.waypoint2, road, p);
+			Train scriptTrain = newObject.GetComponent("Train") as Train;
+			scriptTrain.Populate(p.waypoint4, p.waypoint1, p.waypoint2, road, p);
 		}
 		
 		// Train Heading Up.
 		else
 		{
 			GameObject newObject = (GameObject)Instantiate(train, p.waypoint1.transform.position, Quaternion.identity);
-			Train scriptCar = newObject.GetComponent("Train") as Train;
-			scriptCar.Populate(p.waypoint2, p.waypoint3, p.waypoint4 , road, p);
+			Train scriptTrain = newObject.GetComponent("Train") as Train;
+			scriptTrain.Populate(p.waypoint2, p.waypoint3, p.waypoint4 , road, p);
 		}
 	}
 	

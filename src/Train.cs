@@ -138,10 +138,10 @@ public class Train : MonoBehaviour {
 			direction = (transform.position - waypointDespawn.transform.position).normalized;	
 
 			// The train cost is taken from funds and recorded as a negative amount in finances.
-			float taxiFarePrice = WorldController.instance.GetTrainCost();
-			WorldController.instance.takeMoney(taxiFarePrice);
-			WorldController.instance.costPop.SpawnPop(taxiFarePrice);
-			FinanceController.instance.UpdateTrainCost(-1f*taxiFarePrice);
+			float trainCost = WorldController.instance.GetTrainCost();
+			WorldController.instance.takeMoney(trainCost);
+			WorldController.instance.costPop.SpawnPop(trainCost);
+			FinanceController.instance.UpdateTrainCost(-1f*trainCost);
 			
 			platform.arrive(this);
 		}

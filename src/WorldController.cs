@@ -175,34 +175,34 @@ public class WorldController : MonoBehaviour
 
             // Screen pixels per world unit for an orthographic camera. For example, a height of
             // 1080 at size 9 gives 60, so a 120 px drag moves 2 units.
-            float scores0 = (float)Screen.height / (Camera.main.orthographicSize * 2f);
+            float pixelsPerUnit = (float)Screen.height / (Camera.main.orthographicSize * 2f);
 
             Vector3 worldPos2 = pos;
-            Vector2 dragDifference2 = new Vector2(worldPos2.x - trackDrag.x, worldPos2.y - trackDrag.y);
+            Vector2 dragDifference = new Vector2(worldPos2.x - trackDrag.x, worldPos2.y - trackDrag.y);
 
-            dragDifference2 /= scores0;
+            dragDifference /= pixelsPerUnit;
             // The camera moves opposite to the pointer so the world follows the finger. x is kept
             // within ±25 and y within ±15.
-            Vector3 newPos2 = new Vector3(-dragDifference2.x + Camera.main.transform.localPosition.x, -dragDifference2.y + Camera.main.transform.localPosition.y, 0.0f);
-            if (-dragDifference2.x + Camera.main.transform.localPosition.x < -25.0f)
+            Vector3 newPos = new Vector3(-dragDifference.x + Camera.main.transform.localPosition.x, -dragDifference.y + Camera.main.transform.localPosition.y, 0.0f);
+            if (-dragDifference.x + Camera.main.transform.localPosition.x < -25.0f)
             {
-                newPos2.x = -25.0f;
+                newPos.x = -25.0f;
             }
-            else if (-dragDifference2.x + Camera.main.transform.localPosition.x > 25.0f)
+            else if (-dragDifference.x + Camera.main.transform.localPosition.x > 25.0f)
             {
-                newPos2.x = 25.0f;
+                newPos.x = 25.0f;
             }
-            if (-dragDifference2.y + Camera.main.transform.localPosition.y < -15.0f)
+            if (-dragDifference.y + Camera.main.transform.localPosition.y < -15.0f)
             {
-                newPos2.y = -15.0f;
+                newPos.y = -15.0f;
             }
-            else if (-dragDifference2.y + Camera.main.transform.localPosition.y > 15.0f)
+            else if (-dragDifference.y + Camera.main.transform.localPosition.y > 15.0f)
             {
-                newPos2.y = 15.0f;
+                newPos.y = 15.0f;
             }
-            Vector3 pointScale2 = Camera.main.transform.localPosition + new Vector3(-dragDifference2.x, -dragDifference2.y, 0.0f);
+            Vector3 pointScale2 = Camera.main.transform.localPosition + new Vector3(-dragDifference.x, -dragDifference.y, 0.0f);
 
-            Camera.main.transform.localPosition = newPos2;
+            Camera.main.transform.localPosition = newPos;
 
             // The origin advances every frame, so each difference is only this frame's motion.
             trackDrag = worldPos2;
