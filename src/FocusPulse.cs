@@ -49,7 +49,7 @@ public class FocusPulse : MonoBehaviour {
 		if(pulse) {
 			// Brightness moves 1 per second between 0.2 and 1, so one full cycle takes about 1.6
 			// s.
-			float val = deltaTime * 1.0f;
+			float val = deltaTime;
 			if(!pulseUp) val *= -1.0f;
 			val += sprite.color.r;
 			if(val > 1.0f) {

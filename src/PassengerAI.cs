@@ -141,9 +141,9 @@ public class PassengerAI : AgentAI, IQueuer, TimeController.Listener, TrainArriv
 		// get the text ui part that gets set to pop out starting amounts of cash from customers.
 		pop = trans.FindChild("Pop").GetComponent<tk2dTextMesh>();
 		hapPop = trans.FindChild("HapPop").GetComponent<tk2dTextMesh>();
-		pricePop = ((GameObject)trans.FindChild("Pop").transform.gameObject).GetComponent("Pop") as Pop;
-		happyPop = ((GameObject)trans.FindChild("HapPop").transform.gameObject).GetComponent("Pop") as Pop;
-		warningPop = ((GameObject)trans.FindChild("WarningPop").transform.gameObject).GetComponent("Pop") as Pop;
+		pricePop = trans.FindChild("Pop").gameObject.GetComponent("Pop") as Pop;
+		happyPop = trans.FindChild("HapPop").gameObject.GetComponent("Pop") as Pop;
+		warningPop = trans.FindChild("WarningPop").gameObject.GetComponent("Pop") as Pop;
 
 		// get the animator for the walking animations
 		// sprite obj is the object that need to be flipped depending on the walking direction.
@@ -209,7 +209,7 @@ public class PassengerAI : AgentAI, IQueuer, TimeController.Listener, TrainArriv
 
 		// The animation speed is twice the body speed, clamped to 0..10. For example, a velocity
 		// of 3 gives 6 fps. The upper bound reuses QUEUE_PENALTY_TIME as its value.
-		double animSpeed = Mathf.Clamp(_body.velocity.magnitude * 2, 0f, QUEUE_PENALTY_TIME);
+		float animSpeed = Mathf.Clamp(_body.velocity.magnitude * 2, 0f, QUEUE_PENALTY_TIME);
 		if(animSpeed < 0.1f) {
 			if(animating) {
 				animation.Stop();
@@ -223,7 +223,7 @@ public class PassengerAI : AgentAI, IQueuer, TimeController.Listener, TrainArriv
 				animation.Play();
 				animating = true;
 			}
-			animation.ClipFps = (float)animSpeed;
+			animation.ClipFps = animSpeed;
 		}
 
 		

@@ -264,7 +264,7 @@ public class TimeController : MonoBehaviour {
 				}
 
 				// The text is only rewritten when the minute changes.
-				meter.text = (hours.ToString("00").ToString() + ":" + minStr);
+				meter.text = (hours.ToString("00") + ":" + minStr);
 			}
 		}
 	}

@@ -149,18 +149,18 @@ public class WorldController : MonoBehaviour
             speedTouch1 = Input.GetTouch(1).deltaPosition.magnitude / Input.GetTouch(1).deltaTime;
             if ((touchDelta + varianceInDistances) <= 1f && speedTouch0 > minPinchSpeed && speedTouch1 > minPinchSpeed)
             {
-                print(Camera.main.orthographicSize + 1f * speed);
+                print(Camera.main.orthographicSize + speed);
                 // Each qualifying frame changes the size by speed (0.8), clamped to 2.5..16. The
                 // ground camera copies the size so both layers stay aligned.
-                Camera.main.orthographicSize = Mathf.Clamp(Camera.main.orthographicSize + (1f) * speed, ZOOM_MIN, ZOOM_MAX);
+                Camera.main.orthographicSize = Mathf.Clamp(Camera.main.orthographicSize + speed, ZOOM_MIN, ZOOM_MAX);
                 groundCam.orthographicSize = Camera.main.orthographicSize;
                 UpdateZoom();
 
             }
             else if ((touchDelta - varianceInDistances) > 1f && speedTouch0 > minPinchSpeed && speedTouch1 > minPinchSpeed)
             {
-                print(Camera.main.orthographicSize - 1f * speed);
-                Camera.main.orthographicSize = Mathf.Clamp(Camera.main.orthographicSize - (1f) * speed, ZOOM_MIN, ZOOM_MAX);
+                print(Camera.main.orthographicSize - speed);
+                Camera.main.orthographicSize = Mathf.Clamp(Camera.main.orthographicSize - speed, ZOOM_MIN, ZOOM_MAX);
                 groundCam.orthographicSize = Camera.main.orthographicSize;
                 UpdateZoom();
 
@@ -175,10 +175,9 @@ public class WorldController : MonoBehaviour
 
             // Screen pixels per world unit for an orthographic camera. For example, a height of
             // 1080 at size 9 gives 60, so a 120 px drag moves 2 units.
-            float pixelsPerUnit = (float)Screen.height / (Camera.main.orthographicSize * 2f);
+            float pixelsPerUnit = Screen.height / (Camera.main.orthographicSize * 2f);
 
-            Vector3 worldPos2 = pos;
-            Vector2 dragDifference = new Vector2(worldPos2.x - trackDrag.x, worldPos2.y - trackDrag.y);
+            Vector2 dragDifference = new Vector2(pos.x - trackDrag.x, pos.y - trackDrag.y);
 
             dragDifference /= pixelsPerUnit;
             // The camera moves opposite to the pointer so the world follows the finger. x is kept
@@ -200,12 +199,11 @@ public class WorldController : MonoBehaviour
             {
                 newPos.y = 15.0f;
             }
-            Vector3 pointScale2 = Camera.main.transform.localPosition + new Vector3(-dragDifference.x, -dragDifference.y, 0.0f);
 
             Camera.main.transform.localPosition = newPos;
 
             // The origin advances every frame, so each difference is only this frame's motion.
-            trackDrag = worldPos2;
+            trackDrag = pos;
         }
 
 
@@ -507,8 +505,7 @@ public class WorldController : MonoBehaviour
         // Integer Random.Range excludes the upper bound, so this gives 0, 1 or 2. priceRating must
         // be a valid row of priceTable.
         int random = UnityEngine.Random.Range(0, 3);
-        float val = priceTable[priceRating].prices[random];
-        return val;
+        return priceTable[priceRating].prices[random];
     }
 
     public int GetHappiness()
@@ -770,15 +767,13 @@ public class WorldController : MonoBehaviour
         // The wallet is rounded to cents; for example, 10.004 + 2 stores 12.00. "n2" adds group
         // separators and two decimals for the current culture.
         wallet = (Mathf.Round((wallet + money) * 100) / 100);
-        string num = wallet.ToString("n2");
-        walletText.text = num;
+        walletText.text = wallet.ToString("n2");
     }
 
     public void takeMoney(float money)
     {
         wallet = (Mathf.Round((wallet - money) * 100) / 100);
-        string num = wallet.ToString("n2");
-        walletText.text = num;
+        walletText.text = wallet.ToString("n2");
         // Bankruptcy is checked only when money is taken, at zero or below.
         if (wallet <= 0.0f)
         {
