@@ -39,7 +39,7 @@ public class AgentAI : SpawnableAI {
 	/// </summary>
 	public const int TERRAIN_LAYER_MASK = 1 << 23 | 1 << 21;
 
-	public const int AGENT_LAYER_MASK = 1 << 12;
+	public const int AGENT_LAYER_MASK = 1 << AGENT_LAYER;
 
 	// shared physics attributes
 	protected Transform _trans;

@@ -208,8 +208,8 @@ public class PassengerAI : AgentAI, IQueuer, TimeController.Listener, TrainArriv
 		}
 
 		// The animation speed is twice the body speed, clamped to 0..10. For example, a velocity
-		// of 3 gives 6 fps. The upper bound reuses QUEUE_PENALTY_TIME as its value.
-		float animSpeed = Mathf.Clamp(_body.velocity.magnitude * 2, 0f, QUEUE_PENALTY_TIME);
+		// of 3 gives 6 fps.
+		float animSpeed = Mathf.Clamp(_body.velocity.magnitude * 2, 0f, 10f);
 		if(animSpeed < 0.1f) {
 			if(animating) {
 				animation.Stop();
@@ -299,7 +299,7 @@ public class PassengerAI : AgentAI, IQueuer, TimeController.Listener, TrainArriv
 			Ray dragRay = Camera.main.ScreenPointToRay(Input.mousePosition);
 			if(Input.GetMouseButtonUp(0)) {
 				dragging = false;
-				worldCollider.layer = 12;
+				worldCollider.layer = AGENT_LAYER;
 				// A would-be jumper dropped anywhere is rescued. If the drop ray hits terrain,
 				// they are put back where the drag started.
 				if(readyToJump) {
@@ -476,7 +476,7 @@ public class PassengerAI : AgentAI, IQueuer, TimeController.Listener, TrainArriv
 		}
 
 		gameObject.layer = DRAGGABLE_LAYER;
-		worldCollider.layer = 12;
+		worldCollider.layer = AGENT_LAYER;
 		_collider.enabled = false;
 
 		_lifeTimer = LIFETIME_DURATION;
@@ -515,11 +515,11 @@ public class PassengerAI : AgentAI, IQueuer, TimeController.Listener, TrainArriv
 			}
 			// Random.Range with ints excludes the upper bound, so colour is always 1, 2 or 3.
 			colour = UnityEngine.Random.Range(1, 4);
-			if(colour == 1) {
+			if(colour == RED) {
 				person = "PersonA";
-			} else if(colour == 2) {
+			} else if(colour == BLUE) {
 				person = "PersonB";
-			} else if(colour == 3) {
+			} else if(colour == GREEN) {
 				person = "PersonC";
 			}
 		}

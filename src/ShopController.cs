@@ -10,7 +10,7 @@ public class ShopController : MonoBehaviour {
 	const int open = 3;
 	const int close = 4;
 	public GameObject frame;
-	public int frameState = 0;
+	public int frameState = hide;
 	public float defaultSpeed;
 	public ShopContent[] shopButtons;
 	private Vector3 defaultPos;

@@ -18,8 +18,8 @@ public class Spawner : MonoBehaviour, TimeController.Listener {
     public GameObject agentPrefab = null;
 
     private float _timer = 3.0f;
-    public float _spawnRate = 15.0f;
-    private float savedRate = 15.0f;
+    public float _spawnRate = INITIAL_SPAWN_RATE;
+    private float savedRate = INITIAL_SPAWN_RATE;
     private const float SPAWN_TIME = 0.3f;
     private const int MAX_AGENTS_PER_GROUP = 3;
     private const float INITIAL_SPAWN_RATE = 15.0f;

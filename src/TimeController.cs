@@ -465,10 +465,10 @@ public class TimeController : MonoBehaviour {
 			
 			// Be sure to show correct sun/rainy state at start of day
 			if( isRaining ) {
-				screenEffects.fadeRaining( 1f );
+				screenEffects.fadeRaining( BETWEEN_DAYS_FADE_IN_TIME );
 			}
 			else {
-				screenEffects.fadeClear( 1f );
+				screenEffects.fadeClear( BETWEEN_DAYS_FADE_IN_TIME );
 			}
 		}
 	}

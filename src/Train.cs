@@ -19,12 +19,12 @@ public class Train : MonoBehaviour {
 	private bool stop;
 	private bool slow;
 	private float time;
-	private float velocity = EMERGENCY_BRAKE_DECELERATION;
+	private float velocity = 10;
 	private bool raised;
 	private float dropTimer;
 	private float trafficTimer;
 	public int speed =4;
-	float delay = EMERGENCY_BRAKE_DECELERATION;
+	float delay = 10;
 	RoadController road;
 	private Platform platform;
 	private Scheduler scheduler;
@@ -54,10 +54,10 @@ public class Train : MonoBehaviour {
 		if(jumpers > 0){
 
 			//no matter what, stop for jumper
-			velocity = Mathf.Clamp(velocity-EMERGENCY_BRAKE_DECELERATION*Time.deltaTime, 0,EMERGENCY_BRAKE_DECELERATION);
+			velocity = Mathf.Clamp(velocity-EMERGENCY_BRAKE_DECELERATION*Time.deltaTime, 0,10);
 		}else if(slow){
 			//slow
-			velocity = Mathf.Clamp(velocity-speed*Time.deltaTime, 1.5f,EMERGENCY_BRAKE_DECELERATION);
+			velocity = Mathf.Clamp(velocity-speed*Time.deltaTime, 1.5f,10);
 		}else if (stop){
 
 			//stop
@@ -78,7 +78,7 @@ public class Train : MonoBehaviour {
 			}
 		}else{
 			//speed up
-			velocity = Mathf.Clamp(velocity+speed*Time.deltaTime, .5f, EMERGENCY_BRAKE_DECELERATION);
+			velocity = Mathf.Clamp(velocity+speed*Time.deltaTime, .5f, 10);
 		}
 		transform.Translate(Vector3.forward * velocity * Time.deltaTime);
 
@@ -154,8 +154,8 @@ public class Train : MonoBehaviour {
 
 	private void RaiseWaypoints(){
 
-		waypointStation.transform.Translate(0,EMERGENCY_BRAKE_DECELERATION,0);
-		waypointStop.transform.Translate(0,EMERGENCY_BRAKE_DECELERATION,0);
+		waypointStation.transform.Translate(0,10,0);
+		waypointStop.transform.Translate(0,10,0);
 		dropTimer=5;
 		raised = true;
 	}
