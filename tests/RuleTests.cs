@@ -1,4 +1,4 @@
-// Tests of the rules the jobs rest on (issue 6): each drives the host's scene through the game's own classes.
+// Tests of the rules the jobs rest on: each drives the host's scene through the game's own classes.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
