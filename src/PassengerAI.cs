@@ -141,9 +141,9 @@ public class PassengerAI : AgentAI, IQueuer, TimeController.Listener, TrainArriv
 		// get the text ui part that gets set to pop out starting amounts of cash from customers.
 		pop = trans.FindChild("Pop").GetComponent<tk2dTextMesh>();
 		hapPop = trans.FindChild("HapPop").GetComponent<tk2dTextMesh>();
-		pricePop = trans.FindChild("Pop").gameObject.GetComponent("Pop") as Pop;
-		happyPop = trans.FindChild("HapPop").gameObject.GetComponent("Pop") as Pop;
-		warningPop = trans.FindChild("WarningPop").gameObject.GetComponent("Pop") as Pop;
+		pricePop = trans.FindChild("Pop").GetComponent("Pop") as Pop;
+		happyPop = trans.FindChild("HapPop").GetComponent("Pop") as Pop;
+		warningPop = trans.FindChild("WarningPop").GetComponent("Pop") as Pop;
 
 		// get the animator for the walking animations
 		// sprite obj is the object that need to be flipped depending on the walking direction.
